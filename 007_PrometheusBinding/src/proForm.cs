@@ -1,0 +1,72 @@
+using System.Linq;
+using System.Windows;
+using Prometheus.Binding.Core;
+using Prometheus.Binding.ReadOnly;
+using Prometheus.Binding.Validation;
+
+namespace Prometheus.Binding
+{
+    /// <summary>
+    /// This form provide full controll to value. It an use the value gotten from the source 
+    /// (e.g. textbox) to update the target according to "UpdateTarget" logic. It can also provide 
+    /// ToData() method. Source automaticaly uses FromData method to update its value according 
+    /// to Source logic
+    /// It also managed binding visitor provideing visitor pattern for 
+    /// valriRix types
+    /// </summary>
+    public class proForm : proValidationForm
+    {
+        #region Dependency Properties
+
+        /// <summary>
+        /// Setting proForm.valriRix in XAML runs the changed callback. That callback registers
+        /// the binding through the read-only form, so collections are expanded per child.
+        /// </summary>
+        public static readonly DependencyProperty valriRixProperty = DependencyProperty.RegisterAttached(
+            "valriRix",
+            typeof(valriRixBase),
+            typeof(proForm), new PropertyMetadata(null, valriRixChanged));
+
+        private static void valriRixChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
+        {
+            // The target must be a FrameworkElement. A binding on any other DependencyObject fails
+            // this cast.
+            SetvalriRix((FrameworkElement)dependencyObject, (valriRixBase)dependencyPropertyChangedEventArgs.NewValue);
+        }
+
+        #endregion //Dependency Properties
+
+
+        #region Attached Properties
+        
+        /// <summary>
+        /// The Set/Get pair named after the property lets XAML use it as an attached property.
+        /// </summary>
+        public static void SetvalriRix(FrameworkElement element, valriRixBase bindingBase)
+        {
+            proReadOnlyForm.SetvalriRix(element, bindingBase);
+        }
+
+        /// <summary>
+        /// The value is looked up in BoundControls, not read from the dependency property.
+        /// </summary>
+        public static valriRixBase GetvalriRix(FrameworkElement element)
+        {
+            return proReadOnlyForm.GetvalriRix(element);
+        }
+
+        #endregion //Attached Properties
+
+
+        #region Public Static Methods
+
+
+        public static valriRixBase[] GetBindingsByElement(UIElement element)
+        {
+            return proFormBase.GetBindingsByElement(element);
+        }
+
+
+        #endregion //Public Static Methods
+    }
+}

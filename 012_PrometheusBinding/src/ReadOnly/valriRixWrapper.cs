@@ -1,0 +1,27 @@
+using System.Windows.Markup;
+using Prometheus.Binding.Core;
+using Prometheus.UIUtility;
+
+namespace Prometheus.Binding.ReadOnly
+{
+	/// <summary>
+	/// Предоставляет контроллам доступ к объекту привязки.
+	/// </summary>
+	[ContentProperty("Binding")]
+	public sealed class valriRixWrapper
+	{
+
+		private valriRixBase bk;
+		/// <summary>
+		/// ContentProperty lets XAML give the binding as element content instead of a Binding
+		/// attribute.
+		/// </summary>
+		public valriRixBase Binding
+		{
+			get { return bk; }
+			set { bk = value; }
+		}
+
+	}
+	
+}
