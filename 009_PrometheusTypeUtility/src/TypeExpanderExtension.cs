@@ -291,9 +291,13 @@ namespace Prometheus.TypeUtility
             //Методы создания BitmapSource используют копирование буфера, 
             //при котором при каждом вызове создается параллельная структура данных, 
             //занимающая много памяти, поэтому используем класс Stream (потоковый).
+            //OnLoad читает изображение целиком в EndInit, после чего поток можно закрыть.
             BitmapImage imageSource = new BitmapImage();
             var stream = new MemoryStream(value);
+            imageSource.BeginInit();
+            imageSource.CacheOption = BitmapCacheOption.OnLoad;
             imageSource.StreamSource = stream;
+            imageSource.EndInit();
             stream.Dispose();
             return imageSource;
         }

@@ -15,7 +15,7 @@ namespace Prometheus.UIUtility
 		/// </summary>
 		private const string DirtyHack = "";
 
-		public static bool IsInDesignMode(UIElement uiElement)
+		public static bool IsInDesignMode(this UIElement uiElement)
 		{
 			return DesignerProperties.GetIsInDesignMode(uiElement);
 		}
@@ -123,15 +123,12 @@ namespace Prometheus.UIUtility
 
 		public static FrameworkElement GetFocusedElement(this Control control)
 		{
-			return FocusManager.GetFocusedElement() as FrameworkElement;
+			return Keyboard.FocusedElement as FrameworkElement;
 		}
 
 		public static string GetDefaultElementPath(this FrameworkElement element)
 		{
-			// Only HyperlinkButton maps to a property path ("Content"); every other element gets
-			// null.
-			if (element is HyperlinkButton) return "Content";
-
+			// No WPF element maps to a property path here, so every element gets null.
 			return null;
 		}
 

@@ -38,7 +38,7 @@ namespace Prometheus.Binding.Validation
        
 
         /// <summary>
-        /// Null restores the transparent border. Error gives red, and any other MessageType uses
+        /// Null restores the transparent border. Error gives red, and any other result type uses
         /// the warning brush. The error also becomes the tooltip's DataContext.
         /// </summary>
         public void SetError(proValidationException firstError)
@@ -50,7 +50,7 @@ namespace Prometheus.Binding.Validation
             }
             else
             {
-                BorderBrush = firstError.Type == MessageType.Error
+                BorderBrush = firstError.Type == proValidationResultType.Error
                     ? ErrorBorderBrush
                     : WarningBorderBrush;
             }

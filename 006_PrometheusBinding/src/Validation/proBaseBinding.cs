@@ -1,6 +1,4 @@
-using System.Runtime.InteropServices.WindowsRuntime;
 using Prometheus.Binding.ReadOnly;
-using Prometheus.Binding.ReadOnly.Validation;
 using Prometheus.TypeUtility;
 using Prometheus.Binding.Validation.Rules;
 using Prometheus.Binding.Validation;

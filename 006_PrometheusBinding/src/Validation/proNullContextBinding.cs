@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using Windows.UI.Xaml.Markup;
+using System.Windows.Markup;
 using Prometheus.TypeUtility;
 
 namespace Prometheus.Binding.Validation
@@ -9,7 +9,7 @@ namespace Prometheus.Binding.Validation
     /// Validates and refreshes the group without reading from or writing to a data context. All
     /// data-side notifications are off.
     /// </summary>
-    [ContentProperty(Name = "ValidationRules")]
+    [ContentProperty("ValidationRules")]
     public class proNullContextBinding : proValidationBinding
     {
         public proNullContextBinding(string elementPropertyPath) : this(elementPropertyPath, null)

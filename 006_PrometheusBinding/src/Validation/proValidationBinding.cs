@@ -4,11 +4,10 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using Windows.UI;
-using Windows.UI.Xaml;
-using Windows.UI.Xaml.Controls;
-using Windows.UI.Xaml.Media;
-using Windows.UI.Xaml.Markup;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Markup;
 using Prometheus.Binding.Core;
 using Prometheus.Binding.ReadOnly;
 using Prometheus.Binding.Validation.Rules;
@@ -20,7 +19,7 @@ namespace Prometheus.Binding.Validation
     /// <summary>
     ///     Binding class, with support of validation rules and group modes
     /// </summary>
-    [ContentProperty(Name = "ValidationRules")]
+    [ContentProperty("ValidationRules")]
     public class proValidationBinding : proReadOnlyBinding, INotifyPropertyChanged
     {
         /// <summary>

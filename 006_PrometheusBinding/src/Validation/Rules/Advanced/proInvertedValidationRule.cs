@@ -5,7 +5,7 @@ namespace Prometheus.Binding.Validation.Rules.Advanced
 	/// <summary>
 	/// Правило которое возвращает результат обратный вложенному правилу.
 	/// </summary>
-    [Windows.UI.Xaml.Markup.ContentPropertyAttribute(Name="InvertedRule")]
+    [System.Windows.Markup.ContentPropertyAttribute("InvertedRule")]
 	public class proInvertedValidationRule : proValidationRuleBase
 	{
 		private IValidationRule _invertedRule;

@@ -6,7 +6,7 @@ namespace Prometheus.Binding.Validation.Rules.Advanced
 	/// <summary>
 	/// Валидация состоит из нескольких правил, которые объединены условиями.
 	/// </summary>
-    [Windows.UI.Xaml.Markup.ContentPropertyAttribute(Name="Rules")]
+    [System.Windows.Markup.ContentPropertyAttribute("Rules")]
 	public class proMultiValidationRule : proValidationRuleBase
 	{
 		/// <summary>

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Prometheus.Example
+{
+    public partial class App : Application
+    {
+    }
+}
