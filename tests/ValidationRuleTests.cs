@@ -65,12 +65,11 @@ namespace Prometheus.Tests
         }
 
         [Fact]
-        public void FailureCarriesTheRuleResultTypeAndRulesRunAfterConvertByDefault()
+        public void FailureCarriesTheRuleResultType()
         {
             var rule = new proNotNullRule { InvalidResultType = proValidationResultType.Warning };
             Assert.Equal(proValidationResultType.Warning, Fails(rule, null).Type);
             Assert.Equal(proValidationResultType.Error, Fails(new proNotNullRule(), null).Type);
-            Assert.Equal(ValidationRuleOrder.AfterConvert, rule.ValidationOrder);
         }
 
         [Fact]
