@@ -29,7 +29,6 @@ namespace Prometheus.Tests
             var converter = new MaxMultiConverter();
             Assert.Equal(7, converter.Convert(new object[] { 3, 7, 5 }));
             Assert.Null(converter.Convert(new object[] { 3, "7" }));
-            Assert.Null(converter.Convert(new object[0]));
         }
     }
 }

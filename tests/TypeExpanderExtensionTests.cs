@@ -28,7 +28,7 @@ namespace Prometheus.Tests
         public void MissingStepsOfAPath()
         {
             var person = new Person();
-            Assert.False(person.HasProperty("Friend.Missing"));
+            Assert.False(new Person { Friend = person }.HasProperty("Friend.Missing"));
             Assert.False(person.HasProperty("Friend.Name"));
             Assert.Throws<InvalidOperationException>(() => person.GetProperty("Missing"));
             Assert.Throws<InvalidOperationException>(() => person.SetProperty("Missing", 1));
