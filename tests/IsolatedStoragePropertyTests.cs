@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Prometheus.UIUtility.Storage.IsolatedStorage;
 using Xunit;
 
@@ -31,6 +32,14 @@ namespace Prometheus.Tests
             new IsolatedStorageProperty<string>(name).Value = "kept";
             Assert.Equal("kept", new IsolatedStorageProperty<string>(name).Value);
             Assert.Null(new IsolatedStorageProperty<string>(NewName()).Value);
+        }
+
+        [Fact]
+        public void AFailingLazyLoadReleasesTheSharedLock()
+        {
+            var failing = new IsolatedStorageProperty<int>(NewName(), lazyLoad: () => throw new InvalidOperationException());
+            Assert.Throws<InvalidOperationException>(() => failing.Value);
+            Assert.True(Task.Run(() => new IsolatedStorageProperty<int>(NewName()).Exists).Wait(TimeSpan.FromSeconds(10)));
         }
     }
 }

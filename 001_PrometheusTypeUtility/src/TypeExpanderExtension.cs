@@ -194,9 +194,9 @@ namespace Prometheus.TypeUtility
                     // unknown name surfaces as SomethingInvalidException.
                     return Enum.Parse(toType, obj.ToString(), false);
                 }
-                catch (ArgumentException)
+                catch (ArgumentException ex)
                 {
-                    throw new SomethingInvalidException();
+                    throw new SomethingInvalidException(ex);
                 }
             }
             
@@ -210,9 +210,9 @@ namespace Prometheus.TypeUtility
                     {
                         return Enum.Parse(toType.GetGenericArguments()[0], obj.ToString(), false);
                     }
-                    catch (ArgumentException)
+                    catch (ArgumentException ex)
                     {
-                        throw new SomethingInvalidException();
+                        throw new SomethingInvalidException(ex);
                     }
                 }
 

@@ -196,9 +196,9 @@ namespace Prometheus.TypeUtility
 					// value.
 					return Enum.Parse(toType, obj.ToString(), false);
 				}
-				catch (ArgumentException)
+				catch (ArgumentException ex)
 				{
-					throw new SomethingInvalidException();
+					throw new SomethingInvalidException(ex);
 				}
 			}
 
@@ -211,9 +211,9 @@ namespace Prometheus.TypeUtility
 					{
 						return Enum.Parse(toType.GetTypeInfo().GenericTypeArguments[0], obj.ToString(), false);
 					}
-					catch (ArgumentException)
+					catch (ArgumentException ex)
 					{
-						throw new SomethingInvalidException();
+						throw new SomethingInvalidException(ex);
 					}
 				}
 

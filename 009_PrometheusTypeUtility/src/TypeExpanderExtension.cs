@@ -213,9 +213,9 @@ namespace Prometheus.TypeUtility
                 {
                     return Enum.Parse(toType, obj.ToString(), false);
                 }
-                catch (ArgumentException)
+                catch (ArgumentException ex)
                 {
-                    throw new SomethingInvalidException();
+                    throw new SomethingInvalidException(ex);
                 }
             }
 
@@ -229,9 +229,9 @@ namespace Prometheus.TypeUtility
                     {
                         return Enum.Parse(toType.GetGenericArguments()[0], obj.ToString(), false);
                     }
-                    catch (ArgumentException)
+                    catch (ArgumentException ex)
                     {
-                        throw new SomethingInvalidException();
+                        throw new SomethingInvalidException(ex);
                     }
                 }
 

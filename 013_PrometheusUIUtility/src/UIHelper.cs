@@ -116,9 +116,9 @@ namespace Prometheus.UIUtility
                     // changes are not seen.
                     foreach (var param in HtmlPage.Document.QueryString)
                     {
-                        // Keys and values are upper-cased: "?id=ab" is stored as ID=AB. Two keys
-                        // that differ only in case make Add throw.
-                        QueryString.Add(new KeyValuePair<string, string>(param.Key.ToUpper(), param.Value.ToUpper()));
+                        // Keys and values are upper-cased: "?id=ab" is stored as ID=AB. Of two keys
+                        // that differ only in case, the later one's value is kept.
+                        QueryString[param.Key.ToUpper()] = param.Value.ToUpper();
                     }
                     AbsoluteCurrentPageUri = HtmlPage.Document.DocumentUri.AbsoluteUri;
                 }

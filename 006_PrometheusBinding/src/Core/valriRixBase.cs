@@ -527,7 +527,7 @@ namespace Prometheus.Binding.Core
             if (path == null) path = string.Empty;
             SimpleBindPropertyChanged(currentDataContext, path);
             var firstDotIndex = path.IndexOf(".", StringComparison.Ordinal);
-            if (firstDotIndex == -1) return;
+            if (firstDotIndex == -1 || currentDataContext == null) return;
             var propertyName = path.Substring(0, firstDotIndex);
             var newContext = currentDataContext.GetProperty(propertyName);
             var newPath = path.Substring(firstDotIndex + 1);
@@ -543,9 +543,15 @@ namespace Prometheus.Binding.Core
                 if (HandlingContext.TryGetValue(dataContext, out path))
                 {
                     // An empty stored path means the whole object is the source, so any property
-                    // change refreshes the target.
-                    if (path == e.PropertyName || string.IsNullOrEmpty(path))
+                    // change refreshes the target. A change of the first step replaces the value
+                    // or an object on the way to it; in the latter case the chain is hooked again.
+                    if (path.Split('.')[0] == e.PropertyName || string.IsNullOrEmpty(path))
                     {
+                        if (path.Contains("."))
+                        {
+                            RemoveHandlerForPropertyChangedEvent();
+                            SetHandlerForPropertyChangedEvent();
+                        }
                         InvokeDataContextPropertyChanged(sender, e);
                         dataContext_PropertyChanged(sender, e);
                     }
@@ -592,14 +598,15 @@ namespace Prometheus.Binding.Core
 
         /// <summary>
         /// Must walk exactly the same objects as BindPropertyChanged. If an intermediate property
-        /// changed since binding, the walk reaches the new object and the old one stays hooked.
+        /// changed since binding, the walk reaches the new object;
+        /// RemoveHandlerForPropertyChangedEvent unhooks the old one, left in HandlingContext.
         /// </summary>
         private void UnbindPropertyChanged(object currentDataContext, string path)
         {
             if (path == null) path = string.Empty;
             SimpleUnbindPropertyChanged(currentDataContext);
             var firstDotIndex = path.IndexOf(".", StringComparison.Ordinal);
-            if (firstDotIndex == -1) return;
+            if (firstDotIndex == -1 || currentDataContext == null) return;
             var propertyName = path.Substring(0, firstDotIndex);
             var newContext = currentDataContext.GetProperty(propertyName);
             var newPath = path.Substring(firstDotIndex + 1);
@@ -623,6 +630,7 @@ namespace Prometheus.Binding.Core
             {
                 UnbindPropertyChanged(_currentDataContext, Path);
             }
+            foreach (var dataContext in new List<INotifyPropertyChanged>(HandlingContext.Keys)) SimpleUnbindPropertyChanged(dataContext);
         }
 
         

@@ -592,15 +592,6 @@ namespace Prometheus.Binding.Validation
                                         : WarningBorderBrush);
                             }
                         }
-
-                        // Warnings need an IErrorBorder ancestor. This default action colours the
-                        // border and then throws for a warning.
-                        if (exception != null)
-                            if (exception.Type == proValidationResultType.Warning)
-                            {
-                                throw new InvalidOperationException(
-                                    "You tried to show warning, but it cannot be shown. Please use proErrorBorder control under this control");
-                            }
                     }, false);
         }
 
@@ -651,8 +642,6 @@ namespace Prometheus.Binding.Validation
 
         protected void InvokeFirstErrorChanged(EventArgs e)
         {
-            EventHandler handler = FirstErrorChanged;
-            if (handler != null) handler(this, e);
             InvokeFirstErrorChanged();
         }
 

@@ -532,7 +532,7 @@ namespace Prometheus.Binding.Core
             if (path == null) path = string.Empty;
             SimpleBindPropertyChanged(currentDataContext, path);
             int pointIndex = path.IndexOf(".", StringComparison.OrdinalIgnoreCase);
-            if (pointIndex == -1) return;
+            if (pointIndex == -1 || currentDataContext == null) return;
             string fromStart = path.Substring(0, pointIndex);
             var nextDataContext = currentDataContext.GetProperty(fromStart);
             var fromNext = path.Substring(pointIndex + 1);
@@ -547,9 +547,15 @@ namespace Prometheus.Binding.Core
                 if (HandlingContext.TryGetValue(inpc, out path))
                 {
                     // An empty stored path means the object is itself the bound value, so any
-                    // property change refreshes it.
-                    if (path == e.PropertyName || string.IsNullOrEmpty(path))
+                    // property change refreshes it. A change of the first step replaces the value
+                    // or an object on the way to it; in the latter case the chain is hooked again.
+                    if (path.Split('.')[0] == e.PropertyName || string.IsNullOrEmpty(path))
                     {
+                        if (path.Contains("."))
+                        {
+                            RemoveHandlerForPropertyChangedEvent();
+                            SetHandlerForPropertyChangedEvent();
+                        }
                         InvokeDataContextPropertyChanged(sender, e);
                         dataContext_PropertyChanged(sender, e);
                     }
@@ -600,14 +606,15 @@ namespace Prometheus.Binding.Core
 
         /// <summary>
         /// Mirrors BindPropertyChanged; the chain is walked again on the current values, so an
-        /// intermediate object replaced since binding is not unhooked.
+        /// intermediate object replaced since binding is not reached here;
+        /// RemoveHandlerForPropertyChangedEvent unhooks what is left in HandlingContext.
         /// </summary>
         private void UnbindPropertyChanged(object currentDataContext, string path)
         {
             if (path == null) path = string.Empty;
             SimpleUnbindPropertyChanged(currentDataContext);
             int pointIndex = path.IndexOf(".", StringComparison.OrdinalIgnoreCase);
-            if (pointIndex == -1) return;
+            if (pointIndex == -1 || currentDataContext == null) return;
             string fromStart = path.Substring(0, pointIndex);
             var nextDataContext = currentDataContext.GetProperty(fromStart);
             var fromNext = path.Substring(pointIndex + 1);
@@ -630,6 +637,7 @@ namespace Prometheus.Binding.Core
             {
                 UnbindPropertyChanged(_currentDataContext, Path);
             }
+            foreach (var inpc in HandlingContext.Keys.ToArray()) SimpleUnbindPropertyChanged(inpc);
         }
 
     }

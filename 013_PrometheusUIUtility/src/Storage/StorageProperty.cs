@@ -100,13 +100,15 @@ namespace Prometheus.UIUtility.Storage
             if(_singletonLock)
                 Monitor.Enter(IsolatedStoragePropertyHelper.ThreadLocker);
 
-            // Monitor.Exit is not in a finally block, so if func throws the lock stays held.
-            var result = func();
-
-            if(_singletonLock)
-                Monitor.Exit(IsolatedStoragePropertyHelper.ThreadLocker);
-
-            return result;
+            try
+            {
+                return func();
+            }
+            finally
+            {
+                if(_singletonLock)
+                    Monitor.Exit(IsolatedStoragePropertyHelper.ThreadLocker);
+            }
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ namespace Prometheus.Binding.Validation.Controls
     {
         public string BindingGroupName { get; set; }
         private proValidationForm _baseControl;
+        private proValidationForm _boundControl;
         private string _baseControlName;
 
         public proErrorBlock()
@@ -21,6 +22,7 @@ namespace Prometheus.Binding.Validation.Controls
             InitializeComponent();
 
             Loaded += OnLoaded;
+            Unloaded += (sender, e) => UnbindToBaseControl(_boundControl);
         }
 
         /// <summary>
@@ -35,7 +37,7 @@ namespace Prometheus.Binding.Validation.Controls
                 // After Loaded, changing the target unhooks the old form before hooking the new
                 // one.
                 if (_isLoaded)
-                    UnbindToBaseControl(FindName(_baseControlName) as proValidationForm);
+                    UnbindToBaseControl(_boundControl);
 
                 _baseControlName = value;
 
@@ -50,7 +52,7 @@ namespace Prometheus.Binding.Validation.Controls
             set
             {
                 if (_isLoaded)
-                    UnbindToBaseControl(_baseControl);
+                    UnbindToBaseControl(_boundControl);
 
                 // A proForm that is not a proValidationForm is stored as null, leaving nothing to
                 // bind.
@@ -85,6 +87,7 @@ namespace Prometheus.Binding.Validation.Controls
 
         private void BindToBaseControl(proValidationForm baseControl)
         {
+            _boundControl = baseControl;
             if (baseControl != null)
             {
                 baseControl.FirstErrorChanged += FirstErrorChanged;
@@ -98,7 +101,7 @@ namespace Prometheus.Binding.Validation.Controls
             if (baseControl != null)
             {
                 baseControl.FirstErrorChanged -= FirstErrorChanged;
-                UpdateError(baseControl);
+                txt.Text = null;
             }
         }
 

@@ -30,8 +30,8 @@ namespace Prometheus.Binding.ReadOnly.BaseConverters
 
         public override object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // The value must be a bool. True yields its string form and false yields null.
-            if ((bool)value) return value.ToString();
+            // The value must be a bool. True yields EqualsTo and false yields null.
+            if ((bool)value) return EqualsTo;
             return null;
 
         }

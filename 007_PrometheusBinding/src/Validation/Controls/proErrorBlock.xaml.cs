@@ -10,6 +10,7 @@ namespace Prometheus.Binding.Validation.Controls
     public partial class proErrorBlock
     {
         private proValidationForm _baseControl;
+        private proValidationForm _boundControl;
         private string _baseControlName;
        
         /// <summary>
@@ -23,6 +24,7 @@ namespace Prometheus.Binding.Validation.Controls
             InitializeComponent();
             // Binding waits for Loaded so the named element and ancestors can be found.
             Loaded += OnLoaded;
+            Unloaded += (sender, e) => UnbindToBaseControl(_boundControl);
         }
 
         private string bindingGroupName;
@@ -44,7 +46,7 @@ namespace Prometheus.Binding.Validation.Controls
                 // Unsubscribe from the old form first, so events are never received from two
                 // forms.
                 if (_isLoaded)
-                    UnbindToBaseControl(FindName(_baseControlName) as proValidationForm);
+                    UnbindToBaseControl(_boundControl);
                 _baseControlName = value;
                 if (_isLoaded)
                     BindToBaseControl(FindName(_baseControlName) as proValidationForm);
@@ -57,7 +59,7 @@ namespace Prometheus.Binding.Validation.Controls
             set
             {
                 if (_isLoaded)
-                    UnbindToBaseControl(_baseControl);
+                    UnbindToBaseControl(_boundControl);
                 _baseControl = value;
                 if (_isLoaded)
                     BindToBaseControl(_baseControl);
@@ -86,6 +88,7 @@ namespace Prometheus.Binding.Validation.Controls
 
         private void BindToBaseControl(proValidationForm baseControl)
         {
+            _boundControl = baseControl;
             if (baseControl != null)
             {
                 baseControl.FirstErrorChanged += FirstErrorChanged;
@@ -102,9 +105,8 @@ namespace Prometheus.Binding.Validation.Controls
             {
                 baseControl.FirstErrorChanged -= FirstErrorChanged;
 
-                // The text is taken from the old form here. When the new target is null, nothing
-                // overwrites it.
-                UpdateError(baseControl);
+                // The old form's text is cleared; the new target, if any, writes its own.
+                txt.Text = null;
             }
         }
 

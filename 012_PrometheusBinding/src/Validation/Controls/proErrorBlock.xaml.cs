@@ -12,10 +12,12 @@ proErrorBlock : UserControl
 		{
 			this.InitializeComponent();
 			this.Loaded += OnLoaded;
+			this.Unloaded += (sender, e) => UnbindToBaseControl(_boundControl);
 		}
 		
 
 		private proValidationForm _baseControl;
+		private proValidationForm _boundControl;
 
 		private string _baseControlName;
 		private bool _isLoaded;
@@ -36,7 +38,7 @@ proErrorBlock : UserControl
 				// old form is detached first so its FirstErrorChanged handler does not stay
 				// attached.
 				if (_isLoaded)
-					UnbindToBaseControl(FindName(_baseControlName) as proValidationForm);
+					UnbindToBaseControl(_boundControl);
 
 				_baseControlName = value;
 
@@ -51,7 +53,7 @@ proErrorBlock : UserControl
 			set
 			{
 				if (_isLoaded)
-					UnbindToBaseControl(_baseControl);
+					UnbindToBaseControl(_boundControl);
 
 				_baseControl = value;
 
@@ -80,6 +82,7 @@ proErrorBlock : UserControl
 
 		private void BindToBaseControl(proValidationForm baseControl)
 		{
+			_boundControl = baseControl;
 			// A null form is ignored, so the text stays as it was.
 			if(baseControl != null)
 			{
@@ -93,7 +96,7 @@ proErrorBlock : UserControl
 			if(baseControl != null)
 			{
 				baseControl.FirstErrorChanged -= FirstErrorChanged;
-				UpdateError(baseControl);
+				this.txt.Text = null;
 			}
 		}
 
