@@ -16,16 +16,16 @@ namespace Prometheus.Binding.RadSupport
 
 		private static void RegisterBindingInitialization()
 		{
-			valriRixBase.RegisterControlForBindingInitialization<RadCalendar>(RadBindingInitialization, true);
+			jBindingBase.RegisterControlForBindingInitialization<RadCalendar>(RadBindingInitialization, true);
 			// Registering on Selector rather than ComboBox also covers ListBox, TabControl and
 			// other selection controls.
-			valriRixBase.RegisterControlForBindingInitialization<Selector>(ComboBoxInitialization, true);
+			jBindingBase.RegisterControlForBindingInitialization<Selector>(ComboBoxInitialization, true);
 		}
 
 		private static void RadBindingInitialization(
 			UIElement element,
 			bool isInitializing,
-			valriRixBase binding)
+			jBindingBase binding)
 		{
 			var radCalendar =  (RadCalendar)element;
 			// The same handler serves both setup and teardown, so every attach has to be matched
@@ -48,17 +48,17 @@ namespace Prometheus.Binding.RadSupport
 		private static void UpdateRelatedBindings(object sender)
 		{
 			// Every binding on the calendar is refreshed, whichever property it targets.
-			var valriRixs = proForm.GetBindingsByElement((UIElement)sender);
-			foreach (var valriRix in valriRixs)
+			var jBindings = proForm.GetBindingsByElement((UIElement)sender);
+			foreach (var jBinding in jBindings)
 			{
-				valriRix.UpdateSource();
+				jBinding.UpdateSource();
 			}
 		}
 
 		private static void ComboBoxInitialization(
 			UIElement element,
 			bool isInitializing,
-			valriRixBase binding)
+			jBindingBase binding)
 		{
 			var cbo = (Selector)element;
 			if (isInitializing)
@@ -83,18 +83,18 @@ namespace Prometheus.Binding.RadSupport
 				// Only the first added item is read, so a multi-item change forwards just that one
 				// value.
 				var selectedValue = e.AddedItems[0].GetProperty(cbo.SelectedValuePath);
-				var valriRixs = proForm.GetBindingsByElement(cbo);
-				foreach (var valriRix in valriRixs)
+				var jBindings = proForm.GetBindingsByElement(cbo);
+				foreach (var jBinding in jBindings)
 				{
 					// A binding on SelectedValue gets the value read from the added item directly;
 					// any other binding path pulls its value from the control via UpdateSource.
-					if (valriRix.Path == "SelectedValue")
+					if (jBinding.Path == "SelectedValue")
 					{
-						valriRix.ProcessValueToData(selectedValue);
+						jBinding.ProcessValueToData(selectedValue);
 					}
 					else
 					{
-						valriRix.UpdateSource();
+						jBinding.UpdateSource();
 					}
 				}
 			}

@@ -12,26 +12,26 @@ namespace Prometheus.Binding
     /// ToData() method. Source automaticaly uses FromData method to update its value according 
     /// to Source logic
     /// It also managed binding visitor provideing visitor pattern for 
-    /// valriRix types
+    /// jBinding types
     /// </summary>
     public class proForm : proValidationForm
     {
         #region Dependency Properties
 
         /// <summary>
-        /// Setting proForm.valriRix in XAML runs the changed callback. That callback registers
+        /// Setting proForm.jBinding in XAML runs the changed callback. That callback registers
         /// the binding through the read-only form, so collections are expanded per child.
         /// </summary>
-        public static readonly DependencyProperty valriRixProperty = DependencyProperty.RegisterAttached(
-            "valriRix",
-            typeof(valriRixBase),
-            typeof(proForm), new PropertyMetadata(null, valriRixChanged));
+        public static readonly DependencyProperty jBindingProperty = DependencyProperty.RegisterAttached(
+            "jBinding",
+            typeof(jBindingBase),
+            typeof(proForm), new PropertyMetadata(null, jBindingChanged));
 
-        private static void valriRixChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
+        private static void jBindingChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
             // The target must be a FrameworkElement. A binding on any other DependencyObject fails
             // this cast.
-            SetvalriRix((FrameworkElement)dependencyObject, (valriRixBase)dependencyPropertyChangedEventArgs.NewValue);
+            SetjBinding((FrameworkElement)dependencyObject, (jBindingBase)dependencyPropertyChangedEventArgs.NewValue);
         }
 
         #endregion //Dependency Properties
@@ -42,17 +42,17 @@ namespace Prometheus.Binding
         /// <summary>
         /// The Set/Get pair named after the property lets XAML use it as an attached property.
         /// </summary>
-        public static void SetvalriRix(FrameworkElement element, valriRixBase bindingBase)
+        public static void SetjBinding(FrameworkElement element, jBindingBase bindingBase)
         {
-            proReadOnlyForm.SetvalriRix(element, bindingBase);
+            proReadOnlyForm.SetjBinding(element, bindingBase);
         }
 
         /// <summary>
         /// The value is looked up in BoundControls, not read from the dependency property.
         /// </summary>
-        public static valriRixBase GetvalriRix(FrameworkElement element)
+        public static jBindingBase GetjBinding(FrameworkElement element)
         {
-            return proReadOnlyForm.GetvalriRix(element);
+            return proReadOnlyForm.GetjBinding(element);
         }
 
         #endregion //Attached Properties
@@ -61,7 +61,7 @@ namespace Prometheus.Binding
         #region Public Static Methods
 
 
-        public static valriRixBase[] GetBindingsByElement(UIElement element)
+        public static jBindingBase[] GetBindingsByElement(UIElement element)
         {
             return proFormBase.GetBindingsByElement(element);
         }

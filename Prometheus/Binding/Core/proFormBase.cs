@@ -25,13 +25,13 @@ namespace Prometheus.Binding.Core
         {
             // The matches are copied to an array first, so BoundControls is not modified while it
             // is being enumerated.
-            var boundControls = valriRixBase.BoundControls
+            var boundControls = jBindingBase.BoundControls
                 .Where(b => b.Key.ProFormBase == this)
                 .ToArray();
 
             foreach (var bc in boundControls)
             {
-                valriRixBase.BoundControls.Remove(bc.Key);
+                jBindingBase.BoundControls.Remove(bc.Key);
             }
         }
 
@@ -39,23 +39,23 @@ namespace Prometheus.Binding.Core
         /// BoundControls maps each binding to its element, and a binding belongs to the form set in
         /// its ProFormBase. Returns an array that callers may keep while bindings are removed.
         /// </summary>
-        public IEnumerable<valriRixBase> GetjBindingByParentIsThis()
+        public IEnumerable<jBindingBase> GetjBindingByParentIsThis()
         {
-            return valriRixBase.BoundControls
+            return jBindingBase.BoundControls
                 .Where(bc => bc.Key.ProFormBase == this)
                 .Select(bc => bc.Key)
                 .ToArray();
         }
 
-        public IEnumerable<valriRixBase> GetjBindingByParentIsThisAndBindingGroup(string bindingGroupName)
+        public IEnumerable<jBindingBase> GetjBindingByParentIsThisAndBindingGroup(string bindingGroupName)
         {
-            return valriRixBase.BoundControls
+            return jBindingBase.BoundControls
                 .Where(bc => bc.Key.ProFormBase == this && bc.Key.BindingGroup == bindingGroupName)
                 .Select(bc => bc.Key)
                 .ToArray();
         }
 
-        internal static void SetvalriRix(FrameworkElement element, valriRixBase bindingBase)
+        internal static void SetjBinding(FrameworkElement element, jBindingBase bindingBase)
         {
             bindingBase.Follow(element);
         }
@@ -64,35 +64,35 @@ namespace Prometheus.Binding.Core
         /// When nothing matches, FirstOrDefault yields a default KeyValuePair, so the result is
         /// null. If an element has several bindings, only the first is returned.
         /// </summary>
-        internal static valriRixBase GetvalriRix(FrameworkElement element)
+        internal static jBindingBase GetjBinding(FrameworkElement element)
         {
-            return valriRixBase.BoundControls
+            return jBindingBase.BoundControls
                 .FirstOrDefault(b => b.Value == element)
                 .Key;
         }
 
         public void UpdateTarget()
         {
-            foreach (var valriRixBase in GetjBindingByParentIsThis())
+            foreach (var jBindingBase in GetjBindingByParentIsThis())
             {
-                valriRixBase.UpdateTarget();
+                jBindingBase.UpdateTarget();
             }
         }
 
         public void UpdateTarget(string bindingGroupName)
         {
-            foreach (var valriRixBase in GetjBindingByParentIsThisAndBindingGroup(bindingGroupName))
+            foreach (var jBindingBase in GetjBindingByParentIsThisAndBindingGroup(bindingGroupName))
             {
-                valriRixBase.UpdateTarget();
+                jBindingBase.UpdateTarget();
             }
         }
 
         /// <summary>
-        /// Unlike GetvalriRix, this returns every binding attached to the element.
+        /// Unlike GetjBinding, this returns every binding attached to the element.
         /// </summary>
-        public static valriRixBase[] GetBindingsByElement(UIElement element)
+        public static jBindingBase[] GetBindingsByElement(UIElement element)
         {
-            return valriRixBase.BoundControls
+            return jBindingBase.BoundControls
                 .Where(bc => bc.Value == element)
                 .Select(bc => bc.Key)
                 .ToArray();

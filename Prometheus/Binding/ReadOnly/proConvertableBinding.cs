@@ -9,7 +9,7 @@ using Prometheus.TypeUtility;
 namespace Prometheus.Binding.ReadOnly
 {
     [ContentProperty("Converter")]
-    public abstract class proConvertableBinding : valriRixBase
+    public abstract class proConvertableBinding : jBindingBase
     {
         private CultureInfo _culture;
 

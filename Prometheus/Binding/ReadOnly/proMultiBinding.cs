@@ -30,8 +30,8 @@ namespace Prometheus.Binding.ReadOnly
             // Bindings is built over this list instance and casts each wrapper's Binding to
             // proReadOnlyBinding, so a wrapper holding any other binding type fails the cast when
             // enumerated.
-            BindingWrappers = new List<valriRixWrapper>(2);
-            Bindings = new ListWrapper<proReadOnlyBinding, valriRixWrapper>(BindingWrappers, input => (proReadOnlyBinding)input.Binding);
+            BindingWrappers = new List<jBindingWrapper>(2);
+            Bindings = new ListWrapper<proReadOnlyBinding, jBindingWrapper>(BindingWrappers, input => (proReadOnlyBinding)input.Binding);
         }
 
         #endregion //Constructor
@@ -42,7 +42,7 @@ namespace Prometheus.Binding.ReadOnly
 
         public IEnumerable<proReadOnlyBinding> Bindings { get; private set; }
 
-        public List<valriRixWrapper> BindingWrappers { get; set; }
+        public List<jBindingWrapper> BindingWrappers { get; set; }
 
         #endregion //Public Properties
 

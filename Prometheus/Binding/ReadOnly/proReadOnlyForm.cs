@@ -9,7 +9,7 @@ namespace Prometheus.Binding.ReadOnly
     /// This form provide no control to value. It just provide 
     /// UpdateTarget functionality to all controls binded to the ContentControl.
     /// It also managed binding visitor provideing visitor pattern for 
-    /// ValriRix types
+    /// jBinding types
     /// </summary>
     public class proReadOnlyForm : proFormBase
     {
@@ -19,24 +19,24 @@ namespace Prometheus.Binding.ReadOnly
         /// A collection is never registered itself. Each child is attached directly to the same
         /// element.
         /// </summary>
-        internal static void SetvalriRix(FrameworkElement element, valriRixBase bindingBase)
+        internal static void SetjBinding(FrameworkElement element, jBindingBase bindingBase)
         {
-            var collection = bindingBase as valriRixCollection;
+            var collection = bindingBase as jBindingCollection;
             if (collection != null)
             {
                 foreach (var subBinding in collection.Bindings)
                 {
                     // Only one level of nesting is allowed. A collection inside a collection
                     // throws.
-                    if (subBinding is valriRixCollection)
-                        throw new InvalidOperationException("valriRixCollection can not contain another collection of type jBindingBase");
+                    if (subBinding is jBindingCollection)
+                        throw new InvalidOperationException("jBindingCollection can not contain another collection of type jBindingBase");
 
-                    proFormBase.SetvalriRix(element, subBinding);
+                    proFormBase.SetjBinding(element, subBinding);
                 }
             }
             else
             {
-                proFormBase.SetvalriRix(element, bindingBase);
+                proFormBase.SetjBinding(element, bindingBase);
             }
         }
 
@@ -44,9 +44,9 @@ namespace Prometheus.Binding.ReadOnly
         /// Returns null when the element has no binding, and only the first binding when it has
         /// several.
         /// </summary>
-        internal static valriRixBase GetvalriRix(FrameworkElement element)
+        internal static jBindingBase GetjBinding(FrameworkElement element)
         {
-            return valriRixBase.BoundControls
+            return jBindingBase.BoundControls
                 .FirstOrDefault(b => b.Value == element)
                 .Key;
         }

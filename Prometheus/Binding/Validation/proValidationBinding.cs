@@ -115,23 +115,23 @@ namespace Prometheus.Binding.Validation
         {
             if (ProFormBase != null)
             {
-                valriRixBase[] sisterBindings = ProFormBase.GetjBindingByParentIsThisAndBindingGroup(BindingGroup).ToArray();
+                jBindingBase[] sisterBindings = ProFormBase.GetjBindingByParentIsThisAndBindingGroup(BindingGroup).ToArray();
                 if (UpdateGroupOnToData)
                 {
-                    foreach (valriRixBase valriRixBase in sisterBindings)
+                    foreach (jBindingBase jBindingBase in sisterBindings)
                     {
-                        valriRixBase.UpdateTarget();
+                        jBindingBase.UpdateTarget();
                     }
                 }
-                valriRixBase[] readOnlyBindings =
+                jBindingBase[] readOnlyBindings =
                     sisterBindings.Where(
                         b =>
                         b is proReadOnlyBinding &&
                         (((proReadOnlyBinding)b).UpdateGroupMode == GroupUpdateMode.UpdateTargetWhenGroupToData ||
                         ((proReadOnlyBinding)b).UpdateGroupMode == GroupUpdateMode.Both)).ToArray();
-                foreach (valriRixBase valriRixBase in readOnlyBindings)
+                foreach (jBindingBase jBindingBase in readOnlyBindings)
                 {
-                    if (valriRixBase != this) valriRixBase.UpdateTarget();
+                    if (jBindingBase != this) jBindingBase.UpdateTarget();
                 }
             }
         }

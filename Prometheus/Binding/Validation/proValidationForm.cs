@@ -112,20 +112,20 @@ namespace Prometheus.Binding.Validation
             // Taken as a snapshot so BoundControls can be changed inside the loop.
             var toRemov = GetjBindingByParentIsThis().ToArray();
 
-            foreach (var valriRixBase in toRemov)
+            foreach (var jBindingBase in toRemov)
             {
                 // Bindings whose element is no longer inside this form are dropped before binding,
                 // so stale elements are not rebound.
-                if (!(UIHelper.IsImplicitParent(valriRixBase.UIElement, this, true)))
+                if (!(UIHelper.IsImplicitParent(jBindingBase.UIElement, this, true)))
                 {
                     // remove controls outside iElement
-                    valriRixBase.BoundControls.Remove(valriRixBase);
+                    jBindingBase.BoundControls.Remove(jBindingBase);
                 }
             }
 
-            foreach (var valriRixBase in GetjBindingByParentIsThis())
+            foreach (var jBindingBase in GetjBindingByParentIsThis())
             {
-                valriRixBase.Bind();
+                jBindingBase.Bind();
             }
 
             // Raised once after all bindings are bound, rather than once per binding.
@@ -137,18 +137,18 @@ namespace Prometheus.Binding.Validation
             // Same steps as Bind(), limited to a single binding group.
             var toRemov = GetjBindingByParentIsThisAndBindingGroup(bindingGroupName).ToArray();
 
-            foreach (var valriRixBase in toRemov)
+            foreach (var jBindingBase in toRemov)
             {
-                if (!(UIHelper.IsImplicitParent(valriRixBase.UIElement, this, true)))
+                if (!(UIHelper.IsImplicitParent(jBindingBase.UIElement, this, true)))
                 {
                     // remove controls outside iElement
-                    valriRixBase.BoundControls.Remove(valriRixBase);
+                    jBindingBase.BoundControls.Remove(jBindingBase);
                 }
             }
 
-            foreach (var valriRixBase in GetjBindingByParentIsThisAndBindingGroup(bindingGroupName))
+            foreach (var jBindingBase in GetjBindingByParentIsThisAndBindingGroup(bindingGroupName))
             {
-                valriRixBase.Bind();
+                jBindingBase.Bind();
             }
 
             InvokeFirstErrorChanged(EventArgs.Empty);
@@ -200,7 +200,7 @@ namespace Prometheus.Binding.Validation
         /// <summary>
         /// Bindings without validation are skipped without any error.
         /// </summary>
-        private void ValidateElement(valriRixBase binding)
+        private void ValidateElement(jBindingBase binding)
         {
             var validationBase = binding as proValidationBinding;
             if (validationBase != null) validationBase.Validate();

@@ -14,7 +14,7 @@ namespace Prometheus.Binding.RadSupport
 
         private static void RegisterBindingInitialization()
         {
-            valriRixBase.RegisterControlForBindingInitialization<RadCalendar>((element, isInitializing, binding) =>
+            jBindingBase.RegisterControlForBindingInitialization<RadCalendar>((element, isInitializing, binding) =>
             {
                 var calendar = (RadCalendar) element;
 
@@ -28,7 +28,7 @@ namespace Prometheus.Binding.RadSupport
 
             // Selectors get their own handler because bindings on SelectedValue are fed from the
             // newly added item instead of a plain refresh.
-            valriRixBase.RegisterControlForBindingInitialization<Selector>((element, isInitializing, binding) =>
+            jBindingBase.RegisterControlForBindingInitialization<Selector>((element, isInitializing, binding) =>
             {
                 var calendar = (Selector)element;
 

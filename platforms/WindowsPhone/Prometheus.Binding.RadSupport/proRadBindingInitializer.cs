@@ -29,40 +29,40 @@ namespace Prometheus.Binding.RadSupport {
 			// Each entry names the property a binding uses when no path is given. The name must
 			// match a real property on the control, since it is passed as a string and not checked
 			// here.
-			valriRixBase.RegisterDefaultElementPropertyPath<RadDatePicker>("Value", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadAutoCompleteBox>("Text", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadBusyIndicator>("IsRunning", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadCalendar>("SelectedValue", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadDateSelector>("SelectedValue", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadDataBoundListBox>("SelectedValue", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadListPicker>("SelectedItem", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadNumericUpDown>("Value", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadRating>("Value", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadTextBox>("Text", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadTimePicker>("Value", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadTimeSelector>("SelectedValue", true);
-			valriRixBase.RegisterDefaultElementPropertyPath<RadToggleSwitch>("IsChecked", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadDatePicker>("Value", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadAutoCompleteBox>("Text", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadBusyIndicator>("IsRunning", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadCalendar>("SelectedValue", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadDateSelector>("SelectedValue", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadDataBoundListBox>("SelectedValue", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadListPicker>("SelectedItem", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadNumericUpDown>("Value", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadRating>("Value", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadTextBox>("Text", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadTimePicker>("Value", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadTimeSelector>("SelectedValue", true);
+			jBindingBase.RegisterDefaultElementPropertyPath<RadToggleSwitch>("IsChecked", true);
 		}
 
 		/// <summary>
 		/// Registers the specialized binding inits
 		/// </summary>
 		private static void RegisterBindingInitialization() {
-			valriRixBase.RegisterControlForBindingInitialization<RadToggleSwitch>(RadToggleSwitchBindingInit, true);
-			valriRixBase.RegisterControlForBindingInitialization<RadTextBox>(RadTextBoxBindingInit, true);
-			valriRixBase.RegisterControlForBindingInitialization<RadRating>(RadRatingBindingInit, true);
+			jBindingBase.RegisterControlForBindingInitialization<RadToggleSwitch>(RadToggleSwitchBindingInit, true);
+			jBindingBase.RegisterControlForBindingInitialization<RadTextBox>(RadTextBoxBindingInit, true);
+			jBindingBase.RegisterControlForBindingInitialization<RadRating>(RadRatingBindingInit, true);
 			// RadSelector is wired through the same SelectorOnSelectionChanged handler, so its
 			// write-back follows the SelectedValue rule in that handler.
-			valriRixBase.RegisterControlForBindingInitialization<RadSelector>(RadSelectorBindingInit, true);
-			valriRixBase.RegisterControlForBindingInitialization<RadDateSelector>(RadDateSelectorBindingInit, true);
-			valriRixBase.RegisterControlForBindingInitialization<RadAutoCompleteBox>(RadAutoCompleteBindingInit, true);
-			valriRixBase.RegisterControlForBindingInitialization<RadDatePicker>(RadDatePickerBindingInit, true);
-			valriRixBase.RegisterControlForBindingInitialization<RadCalendar>(RadCalendarBindingInit, true);
-			valriRixBase.RegisterControlForBindingInitialization<PasswordBox>(PasswordBoxBindingInit, true);
+			jBindingBase.RegisterControlForBindingInitialization<RadSelector>(RadSelectorBindingInit, true);
+			jBindingBase.RegisterControlForBindingInitialization<RadDateSelector>(RadDateSelectorBindingInit, true);
+			jBindingBase.RegisterControlForBindingInitialization<RadAutoCompleteBox>(RadAutoCompleteBindingInit, true);
+			jBindingBase.RegisterControlForBindingInitialization<RadDatePicker>(RadDatePickerBindingInit, true);
+			jBindingBase.RegisterControlForBindingInitialization<RadCalendar>(RadCalendarBindingInit, true);
+			jBindingBase.RegisterControlForBindingInitialization<PasswordBox>(PasswordBoxBindingInit, true);
 			// Selector is the base for many list controls, so this entry covers any selector
 			// without a more specific registration, including standard ones. It shares
 			// SelectorOnSelectionChanged with the RadSelector entry above.
-			valriRixBase.RegisterControlForBindingInitialization<Selector>(SelectorBindingInit, true);
+			jBindingBase.RegisterControlForBindingInitialization<Selector>(SelectorBindingInit, true);
 		}
 
 		/// <summary>
@@ -121,8 +121,8 @@ namespace Prometheus.Binding.RadSupport {
 			// The sender is cast to UIElement, so only controls raising events as themselves are
 			// valid here. Every binding attached to the element is refreshed, not just the one
 			// that registered the handler. With no bindings the loop does nothing.
-			valriRixBase[] bindings = proForm.GetBindingsByElement((UIElement)sender);
-			foreach (valriRixBase binding in bindings)
+			jBindingBase[] bindings = proForm.GetBindingsByElement((UIElement)sender);
+			foreach (jBindingBase binding in bindings)
 				binding.UpdateSource();
 		}
 
@@ -132,7 +132,7 @@ namespace Prometheus.Binding.RadSupport {
 		/// <param name="element">Binding element</param>
 		/// <param name="isInitializing">Is initialization active</param>
 		/// <param name="binding">Processed binding</param>
-		private static void RadToggleSwitchBindingInit(UIElement element, bool isInitializing, valriRixBase binding) {
+		private static void RadToggleSwitchBindingInit(UIElement element, bool isInitializing, jBindingBase binding) {
 			// The cast throws if a registration pairs this init with another control type. The
 			// same holds for every init method below.
 			var toggleSwitch = (RadToggleSwitch)element;
@@ -145,7 +145,7 @@ namespace Prometheus.Binding.RadSupport {
 				toggleSwitch.CheckedChanged -= ToggleSwitchOnCheckedChanged;
 		}
 
-		private static void RadTextBoxBindingInit(UIElement element, bool isInitializing, valriRixBase binding) {
+		private static void RadTextBoxBindingInit(UIElement element, bool isInitializing, jBindingBase binding) {
 			var textBox = (RadTextBox)element;
 			if (isInitializing)
 				textBox.TextChanged += RadTextBoxOnTextChanged;
@@ -153,7 +153,7 @@ namespace Prometheus.Binding.RadSupport {
 				textBox.TextChanged -= RadTextBoxOnTextChanged;
 		}
 
-		private static void RadRatingBindingInit(UIElement element, bool isInitializing, valriRixBase binding) {
+		private static void RadRatingBindingInit(UIElement element, bool isInitializing, jBindingBase binding) {
 			var radRating = (RadRating)element;
 			if (isInitializing)
 				radRating.ValueChanged += RadRatingOnValueChanged;
@@ -161,7 +161,7 @@ namespace Prometheus.Binding.RadSupport {
 				radRating.ValueChanged -= RadRatingOnValueChanged;
 		}
 
-		private static void RadDateSelectorBindingInit(UIElement element, bool isInitializing, valriRixBase binding) {
+		private static void RadDateSelectorBindingInit(UIElement element, bool isInitializing, jBindingBase binding) {
 			var dateSelector = (RadDateSelector)element;
 			if (isInitializing)
 				dateSelector.SelectedValueChanged += DateSelectorOnSelectedValueChanged;
@@ -169,7 +169,7 @@ namespace Prometheus.Binding.RadSupport {
 				dateSelector.SelectedValueChanged -= DateSelectorOnSelectedValueChanged;
 		}
 
-		private static void RadSelectorBindingInit(UIElement element, bool isInitializing, valriRixBase binding) {
+		private static void RadSelectorBindingInit(UIElement element, bool isInitializing, jBindingBase binding) {
 			var selector = (Selector)element;
 			if (isInitializing)
 				selector.SelectionChanged += SelectorOnSelectionChanged;
@@ -183,7 +183,7 @@ namespace Prometheus.Binding.RadSupport {
 		/// <param name="element">Binding element</param>
 		/// <param name="isInitializing">Is initialization active</param>
 		/// <param name="binding">Processed binding</param>
-		private static void RadAutoCompleteBindingInit(UIElement element, bool isInitializing, valriRixBase binding) {
+		private static void RadAutoCompleteBindingInit(UIElement element, bool isInitializing, jBindingBase binding) {
 			var box = (RadAutoCompleteBox)element;
 			// PropertyChanged fires for any property of the box, not just Text, so every property
 			// change pushes the value back to the data.
@@ -199,7 +199,7 @@ namespace Prometheus.Binding.RadSupport {
 		/// <param name="element">Binding element</param>
 		/// <param name="isInitializing">Is initialization active</param>
 		/// <param name="binding">Processed binding</param>
-		private static void RadDatePickerBindingInit(UIElement element, bool isInitializing, valriRixBase binding) {
+		private static void RadDatePickerBindingInit(UIElement element, bool isInitializing, jBindingBase binding) {
 			var datePicker = (RadDatePicker)element;
 			if (isInitializing)
 				datePicker.ValueChanged += RadDatePickerOnValueChanged;
@@ -213,7 +213,7 @@ namespace Prometheus.Binding.RadSupport {
 		/// <param name="element">Binding element</param>
 		/// <param name="isInitializing">Is initialization active</param>
 		/// <param name="binding">Processed binding</param>
-		private static void RadCalendarBindingInit(UIElement element, bool isInitializing, valriRixBase binding) {
+		private static void RadCalendarBindingInit(UIElement element, bool isInitializing, jBindingBase binding) {
 			var calendar = (RadCalendar)element;
 			if (isInitializing)
 				calendar.SelectedValueChanged += RadCalendarOnSelectedValueChanged;
@@ -227,7 +227,7 @@ namespace Prometheus.Binding.RadSupport {
 		/// <param name="element">Binding element</param>
 		/// <param name="isInitializing">Is initialization active</param>
 		/// <param name="binding">Processed binding</param>
-		private static void PasswordBoxBindingInit(UIElement element, bool isInitializing, valriRixBase binding) {
+		private static void PasswordBoxBindingInit(UIElement element, bool isInitializing, jBindingBase binding) {
 			var passwordBox = (PasswordBox)element;
 			// PasswordBox exposes Password as a plain property, so edits reach the data only
 			// through this PasswordChanged hook.
@@ -243,7 +243,7 @@ namespace Prometheus.Binding.RadSupport {
 		/// <param name="element">Binding element</param>
 		/// <param name="isInitializing">Is initialization active</param>
 		/// <param name="binding">Processed binding</param>
-		private static void SelectorBindingInit(UIElement element, bool isInitializing, valriRixBase binding) {
+		private static void SelectorBindingInit(UIElement element, bool isInitializing, jBindingBase binding) {
 			var selector = (Selector)element;
 			if (isInitializing)
 				selector.SelectionChanged += SelectorOnSelectionChanged;
@@ -265,8 +265,8 @@ namespace Prometheus.Binding.RadSupport {
 				// and the handler returns without touching any binding, so clearing a selection
 				// never writes back.
 				object value = e.AddedItems[0].GetProperty(selector.SelectedValuePath);
-				valriRixBase[] bindings = proForm.GetBindingsByElement(selector);
-				foreach (valriRixBase binding in bindings) {
+				jBindingBase[] bindings = proForm.GetBindingsByElement(selector);
+				foreach (jBindingBase binding in bindings) {
 					// Bindings on SelectedValue receive the value read above directly. Any other
 					// path, such as SelectedItem, pulls the control's current property through
 					// UpdateSource. Renaming the registered default path would silently route it

@@ -16,11 +16,11 @@ namespace Prometheus.Binding
         /// </summary>
         /// <param name="element">The element.</param>
         /// <param name="bindingBase">The binding.</param>
-        public static void SetvalriRix(FrameworkElement element, valriRixBase bindingBase)
+        public static void SetjBinding(FrameworkElement element, jBindingBase bindingBase)
         {
-            // Forwarding through proReadOnlyForm lets a valriRixCollection be split into its
+            // Forwarding through proReadOnlyForm lets a jBindingCollection be split into its
             // contained bindings before they are attached.
-            proReadOnlyForm.SetvalriRix(element, bindingBase);
+            proReadOnlyForm.SetjBinding(element, bindingBase);
         }
 
         /// <summary>
@@ -28,11 +28,11 @@ namespace Prometheus.Binding
         /// </summary>
         /// <param name="element">The element.</param>
         /// <returns></returns>
-        public static valriRixBase GetvalriRix(FrameworkElement element)
+        public static jBindingBase GetjBinding(FrameworkElement element)
         {
             // Returns only the first binding found for the element; use GetBindingsByElement to
             // get all of them.
-            return proReadOnlyForm.GetvalriRix(element);
+            return proReadOnlyForm.GetjBinding(element);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Prometheus.Binding
         /// </summary>
         /// <param name="element">The element.</param>
         /// <returns></returns>
-        public static valriRixBase[] GetBindingsByElement(UIElement element)
+        public static jBindingBase[] GetBindingsByElement(UIElement element)
         {
             // Attached property accessors live on this class, so lookups are repeated here for
             // XAML and code that uses proForm.

@@ -11,8 +11,8 @@ namespace Prometheus.Binding.Core
     /// this class on the same page, but it's strongly recommended to reuse at lease one instance on multiple pages.
     /// </summary>
     /// <remarks>
-    /// Implementation itself doesn't know about its attached proprty valriRix or its companion valriRixGroup. It also cannot access 
-    /// the methods of <see cref="valriRixBase"/> which are instanced to specific element, this class is usefull only to work with 
+    /// Implementation itself doesn't know about its attached proprty jBinding or its companion jBindingGroup. It also cannot access 
+    /// the methods of <see cref="jBindingBase"/> which are instanced to specific element, this class is usefull only to work with 
     /// dictionaries.
     /// </remarks>
     public class proFormBase : ContentControl
@@ -27,35 +27,35 @@ namespace Prometheus.Binding.Core
         internal void KillAllBindings()
         {
             // GetjBindingByParentIsThis can't be used as it's not 100% same functionality
-            var ary = valriRixBase.BoundControls.Where(b => b.Key.ProFormBase == this).ToArray();
+            var ary = jBindingBase.BoundControls.Where(b => b.Key.ProFormBase == this).ToArray();
             foreach (var pair in ary)
-                valriRixBase.BoundControls.Remove(pair.Key);
+                jBindingBase.BoundControls.Remove(pair.Key);
         }
 
         /// <summary>
-        /// Gets all valriRixs, which are bound to this instance of jForm and target this jForm as parent.
+        /// Gets all jBindings, which are bound to this instance of jForm and target this jForm as parent.
         /// This method actually brings jFromBase object back from jBindingBase.ProFormBase.
         /// </summary>
-        public IEnumerable<valriRixBase> GetjBindingByParentIsThis()
+        public IEnumerable<jBindingBase> GetjBindingByParentIsThis()
         {
             // Results are snapshotted so callers can update or unbind bindings while iterating
             // without touching the shared BoundControls.
-            valriRixBase[] bindings = (from bc in valriRixBase.BoundControls
+            jBindingBase[] bindings = (from bc in jBindingBase.BoundControls
                                          where bc.Key.ProFormBase == this
                                          select bc.Key).ToArray();
             return bindings;
         }
 
         /// <summary>
-        /// Gets all valriRixs, which are bound to this instance of jForm and target this jForm as parent
+        /// Gets all jBindings, which are bound to this instance of jForm and target this jForm as parent
         /// and are groupped by same <paramref name="bindingGroupName"/>.
         /// </summary>
         /// <param name="bindingGroupName">The name of binding group name.</param>
-        public IEnumerable<valriRixBase> GetjBindingByParentIsThisAndBindingGroup(string bindingGroupName)
+        public IEnumerable<jBindingBase> GetjBindingByParentIsThisAndBindingGroup(string bindingGroupName)
         {
             // A null group name matches only bindings whose BindingGroup is also null, not all
             // bindings.
-            valriRixBase[] bindings = (from bc in valriRixBase.BoundControls
+            jBindingBase[] bindings = (from bc in jBindingBase.BoundControls
                                          where bc.Key.ProFormBase == this && bc.Key.BindingGroup == bindingGroupName
                                          select bc.Key).ToArray();
             return bindings;
@@ -66,7 +66,7 @@ namespace Prometheus.Binding.Core
         /// </summary>
         /// <param name="element">The element.</param>
         /// <param name="bindingBase">The binding base.</param>
-        internal static void SetvalriRix(FrameworkElement element, valriRixBase bindingBase)
+        internal static void SetjBinding(FrameworkElement element, jBindingBase bindingBase)
         {
             // The binding attaches itself; the form only forwards the element.
             bindingBase.Follow(element);
@@ -77,36 +77,36 @@ namespace Prometheus.Binding.Core
         /// </summary>
         /// <param name="element">The element.</param>
         /// <returns></returns>
-        internal static valriRixBase GetvalriRix(FrameworkElement element)
+        internal static jBindingBase GetjBinding(FrameworkElement element)
         {
             // When several bindings share the element only the first match is returned; with none,
             // Key of the default pair is null.
-            return valriRixBase.BoundControls.FirstOrDefault(b => b.Value == element).Key;
+            return jBindingBase.BoundControls.FirstOrDefault(b => b.Value == element).Key;
         }
 
         // Notification Section        
 
         /// <summary>
-        /// Causes all <see cref="valriRix"/> instances which are bound to controls in the form to query 
+        /// Causes all <see cref="jBinding"/> instances which are bound to controls in the form to query 
         /// their properties and update TargetType of jui controls.
         /// </summary>
         public void UpdateTarget()
         {
             // Every binding whose form is this instance is refreshed, whatever its group.
-            foreach (valriRixBase jBinding in GetjBindingByParentIsThis())
+            foreach (jBindingBase jBinding in GetjBindingByParentIsThis())
             {
                 jBinding.UpdateTarget();
             }
         }
 
         /// <summary>
-        /// Causes all <see cref="valriRix"/> instances which are bound to controls in the form to query their 
+        /// Causes all <see cref="jBinding"/> instances which are bound to controls in the form to query their 
         /// properties and update TargetType of jui controls.
         /// </summary>
         /// <param name="bindingGroupName">Name of the binding group.</param>
         public void UpdateTarget(string bindingGroupName)
         {
-            foreach (valriRixBase jBinding in GetjBindingByParentIsThisAndBindingGroup(bindingGroupName))
+            foreach (jBindingBase jBinding in GetjBindingByParentIsThisAndBindingGroup(bindingGroupName))
             {
                 jBinding.UpdateTarget();
             }
@@ -117,11 +117,11 @@ namespace Prometheus.Binding.Core
         /// </summary>
         /// <param name="element">The element.</param>
         /// <returns></returns>
-        public static valriRixBase[] GetBindingsByElement(UIElement element)
+        public static jBindingBase[] GetBindingsByElement(UIElement element)
         {
-            // Unlike GetvalriRix, this returns every binding attached to the element, in
+            // Unlike GetjBinding, this returns every binding attached to the element, in
             // BoundControls order, or an empty array.
-            valriRixBase[] bindings = (from bc in valriRixBase.BoundControls
+            jBindingBase[] bindings = (from bc in jBindingBase.BoundControls
                                          where bc.Value == element
                                          select bc.Key).ToArray();
             return bindings;

@@ -15,7 +15,7 @@ namespace Prometheus.Binding.ReadOnly
     /// Binding that passes values through an optional IValueConverter in both directions.
     /// </summary>
     [ContentProperty(Name = "Converter")]
-    public abstract class proConvertableBinding : valriRixBase
+    public abstract class proConvertableBinding : jBindingBase
     {
         private string _language;
 

@@ -40,10 +40,10 @@ namespace Prometheus.Binding.ReadOnly
         {
             // BindingWrappers is the list XAML fills; Bindings is a view over it, so both always
             // show the same items.
-            BindingWrappers = new List<valriRixWrapper>(2);
+            BindingWrappers = new List<jBindingWrapper>(2);
             // Each wrapper's Binding is cast to proReadOnlyBinding, so a wrapper holding another
             // binding type fails when Bindings is enumerated.
-            Bindings = new ListWrapper<proReadOnlyBinding, valriRixWrapper>(BindingWrappers, input => (proReadOnlyBinding)input.Binding);
+            Bindings = new ListWrapper<proReadOnlyBinding, jBindingWrapper>(BindingWrappers, input => (proReadOnlyBinding)input.Binding);
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Prometheus.Binding.ReadOnly
         /// <summary>
         /// You set this collection from XAML. It's a key-value pair binding &lt;-&gt; property path to use for binding source property path on DataContext.
         /// </summary>
-        public List<valriRixWrapper> BindingWrappers { get; set; }
+        public List<jBindingWrapper> BindingWrappers { get; set; }
 
         /// <summary>
         /// Gets or sets the target element.

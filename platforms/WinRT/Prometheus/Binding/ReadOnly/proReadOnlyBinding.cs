@@ -146,12 +146,12 @@ namespace Prometheus.Binding.ReadOnly
             {
                 // Only read-only bindings in the same form and group whose UpdateGroupMode asks
                 // for updates on group FromData are refreshed.
-                valriRixBase[] bindings = ProFormBase.GetjBindingByParentIsThisAndBindingGroup(BindingGroup)
+                jBindingBase[] bindings = ProFormBase.GetjBindingByParentIsThisAndBindingGroup(BindingGroup)
                     .Where(b => (b is proReadOnlyBinding) && (((proReadOnlyBinding)b).UpdateGroupMode == GroupUpdateMode.UpdateTargetWhenGroupFromData || ((proReadOnlyBinding)b).UpdateGroupMode == GroupUpdateMode.Both))
                     .ToArray();
                 // The array is materialised first, so bindings added or removed by an UpdateTarget
                 // call do not disturb this loop.
-                foreach (valriRixBase binding in bindings)
+                foreach (jBindingBase binding in bindings)
                 {
                     // Skipping this binding keeps it from refreshing itself again and recursing.
                     if (binding != this)

@@ -10,36 +10,36 @@ namespace Prometheus.Binding.ReadOnly
     /// </summary>
     public class proReadOnlyForm : proFormBase
     {
-        internal new static void SetvalriRix(FrameworkElement element, valriRixBase bindingBase)
+        internal new static void SetjBinding(FrameworkElement element, jBindingBase bindingBase)
         {
             // A collection is never attached itself; each of its bindings is attached to the same
             // element, which is why its FromData and ToData can throw.
-            if (bindingBase is valriRixCollection)
+            if (bindingBase is jBindingCollection)
             {
-                valriRixCollection collection = (valriRixCollection)bindingBase;
+                jBindingCollection collection = (jBindingCollection)bindingBase;
 
                 proReadOnlyBinding binding;
                 foreach (var item in collection.Bindings)
                 {
                     binding = item;
                     // This is not supported.
-                    if (binding is valriRixCollection)
-                        throw new InvalidOperationException("valriRixCollection can not contain another collection of type jBindingBase");
+                    if (binding is jBindingCollection)
+                        throw new InvalidOperationException("jBindingCollection can not contain another collection of type jBindingBase");
 
-                    proFormBase.SetvalriRix(element, binding);
+                    proFormBase.SetjBinding(element, binding);
                 }
             }
             else
             {
-                proFormBase.SetvalriRix(element, bindingBase);
+                proFormBase.SetjBinding(element, bindingBase);
             }
         }
 
-        internal new static valriRixBase GetvalriRix(FrameworkElement element)
+        internal new static jBindingBase GetjBinding(FrameworkElement element)
         {
             // Only the first binding registered for the element is returned, or null when there is
             // none.
-            return valriRixBase.BoundControls.FirstOrDefault(b => b.Value == element).Key;
+            return jBindingBase.BoundControls.FirstOrDefault(b => b.Value == element).Key;
         }
     }
 }

@@ -81,10 +81,10 @@ namespace Prometheus.Binding.Validation
             if (!string.IsNullOrEmpty(CustomError)) return CustomError;
 
             // Null means the whole form; any other value, including empty, filters by group name.
-            IEnumerable<valriRixBase> bindings = (bindingGroupName == null) ? GetjBindingByParentIsThis() : GetjBindingByParentIsThisAndBindingGroup(bindingGroupName);
+            IEnumerable<jBindingBase> bindings = (bindingGroupName == null) ? GetjBindingByParentIsThis() : GetjBindingByParentIsThisAndBindingGroup(bindingGroupName);
             // Only results typed Error count; a binding whose first result is another type does
             // not make the form invalid, even if later bindings are checked.
-            valriRixBase jBinding = bindings.Where(b => b is proValidationBinding).FirstOrDefault(b => ((proValidationBinding)b).FirstError != null && ((proValidationBinding)b).FirstError.Type == proValidationResultType.Error);
+            jBindingBase jBinding = bindings.Where(b => b is proValidationBinding).FirstOrDefault(b => ((proValidationBinding)b).FirstError != null && ((proValidationBinding)b).FirstError.Type == proValidationResultType.Error);
             if (jBinding == null) return null;
             return ((proValidationBinding)jBinding).FirstError.Message;
         }
@@ -160,7 +160,7 @@ namespace Prometheus.Binding.Validation
         /// </summary>
         public void Validate()
         {
-            foreach (valriRixBase binding in GetjBindingByParentIsThis())
+            foreach (jBindingBase binding in GetjBindingByParentIsThis())
             {
                 ValidateElement(binding);
             }
@@ -172,7 +172,7 @@ namespace Prometheus.Binding.Validation
         /// <param name="bindingGroupName">Name of the binding group.</param>
         public void Validate(string bindingGroupName)
         {
-            foreach (valriRixBase binding in GetjBindingByParentIsThisAndBindingGroup(bindingGroupName))
+            foreach (jBindingBase binding in GetjBindingByParentIsThisAndBindingGroup(bindingGroupName))
             {
                 ValidateElement(binding);
             }
@@ -182,7 +182,7 @@ namespace Prometheus.Binding.Validation
         /// Validates the element.
         /// </summary>
         /// <param name="binding">The binding.</param>
-        private void ValidateElement(valriRixBase binding)
+        private void ValidateElement(jBindingBase binding)
         {
             // Bindings without validation are skipped silently, so Validate works on forms with
             // mixed binding types.

@@ -4,7 +4,7 @@ namespace Prometheus.Binding.Core
     /// Default has value 0, so an unset trigger mode field reads as Default rather than any of the
     /// numbered modes.
     /// </summary>
-    public enum valriRixTriggerMode
+    public enum jBindingTriggerMode
     {
         Default,
 

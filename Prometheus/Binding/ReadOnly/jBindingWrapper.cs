@@ -9,13 +9,13 @@ namespace Prometheus.Binding.ReadOnly
     /// парсить вложенные установки свойств
     /// </summary>
     [ContentProperty("Binding")]
-    public sealed class valriRixWrapper
+    public sealed class jBindingWrapper
     {
-        private valriRixBase binding;
+        private jBindingBase binding;
         /// <summary>
         /// ContentProperty lets a nested binding element in XAML become this property's value.
         /// </summary>
-        public valriRixBase Binding
+        public jBindingBase Binding
         {
             get { return binding; }
             set { binding = value; }

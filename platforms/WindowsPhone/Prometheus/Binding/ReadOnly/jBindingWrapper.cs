@@ -8,15 +8,15 @@ namespace Prometheus.Binding.ReadOnly
 	/// Предоставляет контроллам доступ к объекту привязки.
 	/// </summary>
 	[ContentProperty("Binding")]
-	public sealed class valriRixWrapper
+	public sealed class jBindingWrapper
 	{
 
-		private valriRixBase bk;
+		private jBindingBase bk;
 		/// <summary>
 		/// ContentProperty lets XAML give the binding as element content instead of a Binding
 		/// attribute.
 		/// </summary>
-		public valriRixBase Binding
+		public jBindingBase Binding
 		{
 			get { return bk; }
 			set { bk = value; }

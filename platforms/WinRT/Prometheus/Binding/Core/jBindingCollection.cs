@@ -6,10 +6,10 @@ namespace Prometheus.Binding.Core
 {
     /// <summary>
     /// This comonent allows you to bind multiple controls with shared settings. User only sets UIElement property path and <see cref="proReadOnlyBinding"/> instance wrapped in some 
-    /// implementation of <see cref="IvalriRix"/>.
+    /// implementation of <see cref="IjBinding"/>.
     /// </summary>
     [ContentProperty(Name = "BindingWrappers")]
-    public class valriRixCollection : proMultiBinding
+    public class jBindingCollection : proMultiBinding
     {
         /// <summary>
         /// This method must be overriden for our <see cref="FromData"/> use. Using explicit <see cref="InvalidOperationException"/> just 

@@ -8,17 +8,17 @@ namespace Prometheus.Binding.ReadOnly
   /// property.
   /// </summary>
   [ContentProperty(Name = "Binding")]
-  public sealed class valriRixWrapper
+  public sealed class jBindingWrapper
   {
     #region Fields
 
-    private valriRixBase binding;
+    private jBindingBase binding;
 
     #endregion Fields
 
     #region Public Properties
 
-    public valriRixBase Binding {
+    public jBindingBase Binding {
       get { return this.binding; }
       set { this.binding = value; }
     }

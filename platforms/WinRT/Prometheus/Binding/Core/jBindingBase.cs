@@ -22,24 +22,24 @@ namespace Prometheus.Binding.Core
     /// control) and ToData (control to data); this class wires the control and data-context events
     /// that trigger them.
     /// </summary>
-    public abstract class valriRixBase
+    public abstract class jBindingBase
     {
         /// <summary>
         /// Every binding whose control has loaded, keyed by binding. Loaded adds and Kill removes,
         /// so a second Loaded without an Unloaded in between makes Add throw on the duplicate key.
         /// </summary>
-        internal static readonly Dictionary<valriRixBase, FrameworkElement> BoundControls;
+        internal static readonly Dictionary<jBindingBase, FrameworkElement> BoundControls;
 
         /// <summary>
         /// Per-control-type action that attaches (true) or detaches (false) the Default-mode
         /// trigger events. Lookup walks the base types, so the most derived registered type wins.
         /// </summary>
-        private static readonly Dictionary<Type, Action<UIElement, bool, valriRixBase>>
+        private static readonly Dictionary<Type, Action<UIElement, bool, jBindingBase>>
             RegisteredControlsForBindingInitialization;
 
         private static readonly Dictionary<Type, string> RegisteredDefaultPropertyPathes;
         private object _currentDataContext;
-        private valriRixTriggerMode _mode;
+        private jBindingTriggerMode _mode;
         private proFormBase _proFormBase;
         private bool _isFormSearched;
 
@@ -63,17 +63,17 @@ namespace Prometheus.Binding.Core
         /// Both registries are filled before any instance exists, so handlers and default paths are
         /// always ready when a control is attached.
         /// </summary>
-        static valriRixBase()
+        static jBindingBase()
         {
-            BoundControls = new Dictionary<valriRixBase, FrameworkElement>();
+            BoundControls = new Dictionary<jBindingBase, FrameworkElement>();
             RegisteredControlsForBindingInitialization =
-                new Dictionary<Type, Action<UIElement, bool, valriRixBase>>(10);
+                new Dictionary<Type, Action<UIElement, bool, jBindingBase>>(10);
             RegisteredDefaultPropertyPathes = new Dictionary<Type, string>(10);
             RegisterDefaultPropertyPathesForBuiltInElements();
             RegisterControlInitializing();
         }
 
-        protected valriRixBase(string elementPropertyPath, string dataContextPropertyPath)
+        protected jBindingBase(string elementPropertyPath, string dataContextPropertyPath)
         {
             ElementPropertyPath = elementPropertyPath;
             Path = dataContextPropertyPath;
@@ -135,7 +135,7 @@ namespace Prometheus.Binding.Core
             }
         }
 
-        public valriRixTriggerMode Mode
+        public jBindingTriggerMode Mode
         {
             get { return _mode; }
             // Handlers are detached under the old mode and re-attached under the new one; this
@@ -171,16 +171,16 @@ namespace Prometheus.Binding.Core
                 // Must mirror SetEventHandlers case for case, or handlers leak or detach twice.
                 switch (Mode)
                 {
-                    case valriRixTriggerMode.Default:
+                    case jBindingTriggerMode.Default:
                         ProcessInitializationForRegisteredControl(uiElement, false);
                         break;
 
-                    case valriRixTriggerMode.OnUpdateCall:
+                    case jBindingTriggerMode.OnUpdateCall:
                         break;
-                    case valriRixTriggerMode.OnKeyUpAndLostFocus:
+                    case jBindingTriggerMode.OnKeyUpAndLostFocus:
                         SetupToKeyUpAndLostFocus(false);
                         break;
-                    case valriRixTriggerMode.OnFocusChanged:
+                    case jBindingTriggerMode.OnFocusChanged:
                         SetupToKeyUpAndLostFocus(false, false);
                         break;
                 }
@@ -268,16 +268,16 @@ namespace Prometheus.Binding.Core
             {
                 switch (Mode)
                 {
-                    case valriRixTriggerMode.Default:
+                    case jBindingTriggerMode.Default:
                         ProcessInitializationForRegisteredControl(uiElement, true);
                         break;
 
-                    case valriRixTriggerMode.OnUpdateCall:
+                    case jBindingTriggerMode.OnUpdateCall:
                         break;
-                    case valriRixTriggerMode.OnKeyUpAndLostFocus:
+                    case jBindingTriggerMode.OnKeyUpAndLostFocus:
                         SetupToKeyUpAndLostFocus(true);
                         break;
-                    case valriRixTriggerMode.OnFocusChanged:
+                    case jBindingTriggerMode.OnFocusChanged:
                         SetupToKeyUpAndLostFocus(true, false);
                         break;
                 }
@@ -364,7 +364,7 @@ namespace Prometheus.Binding.Core
 
 
         public static void RegisterControlForBindingInitialization<TElType>(
-            Action<UIElement, bool, valriRixBase> initializationAction, bool reReregisterIfExists = true) where TElType : UIElement
+            Action<UIElement, bool, jBindingBase> initializationAction, bool reReregisterIfExists = true) where TElType : UIElement
         {
             var type = typeof (TElType);
             if (RegisteredControlsForBindingInitialization.ContainsKey(type))

@@ -8,14 +8,14 @@ namespace Prometheus.Binding.Core
     
     /// <summary>
     /// Do not use this type of binding to control any UIElement.
-    /// Use it just to parse all children elements of the type valriRix
+    /// Use it just to parse all children elements of the type jBinding
     /// and call appropriate methods on all of them 
-    /// e.g. to call convertion for all valriRixs as one call    
+    /// e.g. to call convertion for all jBindings as one call    
     /// or even convert several values to one e.g. IMultiValueConverter 
     /// and every jBinding provides its value to the target
     /// </summary>
     [ContentProperty("BindingWrappers")]
-    public class valriRixCollection : proMultiBinding
+    public class jBindingCollection : proMultiBinding
     {
         #region Protected Methods 
 

@@ -13,17 +13,17 @@ using Prometheus.UIUtility;
 
 namespace Prometheus.Binding.Core
 {
-    public abstract class valriRixBase
+    public abstract class jBindingBase
     {
         /// <summary>
         /// Maps each live binding to the element it was loaded on; filled on Loaded and removed in
         /// Kill, so Add throws if Loaded fires twice with no Kill in between.
         /// </summary>
-        internal static readonly Dictionary<valriRixBase, FrameworkElement> BoundControls = new Dictionary<valriRixBase, FrameworkElement>();
+        internal static readonly Dictionary<jBindingBase, FrameworkElement> BoundControls = new Dictionary<jBindingBase, FrameworkElement>();
         /// <summary>
         /// Keyed by exact type; lookups walk up BaseType, so the most derived registered type wins.
         /// </summary>
-        private static readonly Dictionary<Type, Action<UIElement, bool, valriRixBase>> RegisteredControlsForBindingInitialization = new Dictionary<Type, Action<UIElement, bool, valriRixBase>>(10);
+        private static readonly Dictionary<Type, Action<UIElement, bool, jBindingBase>> RegisteredControlsForBindingInitialization = new Dictionary<Type, Action<UIElement, bool, jBindingBase>>(10);
         private static readonly Dictionary<Type, string> RegisteredDefaultPropertyPathes = new Dictionary<Type, string>(10);
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace Prometheus.Binding.Core
         /// </summary>
         protected Dictionary<INotifyPropertyChanged, string> HandlingContext = new Dictionary<INotifyPropertyChanged, string>();
         private object _currentDataContext;
-        private valriRixTriggerMode _mode;
+        private jBindingTriggerMode _mode;
 
         private proFormBase _proFormBase;
         private bool _isFormSearched;
@@ -53,7 +53,7 @@ namespace Prometheus.Binding.Core
         /// <param name="dataContextPropertyPath">
         /// String that defines property to bind to in DataContext object
         /// </param>
-        protected valriRixBase(string elementPropertyPath, string dataContextPropertyPath)
+        protected jBindingBase(string elementPropertyPath, string dataContextPropertyPath)
         {
             ElementPropertyPath = elementPropertyPath;
             Path = dataContextPropertyPath;
@@ -62,7 +62,7 @@ namespace Prometheus.Binding.Core
         /// Registration order is irrelevant to lookup because the tables are keyed by type; both
         /// run once, before any binding is built.
         /// </summary>
-        static valriRixBase()
+        static jBindingBase()
         {
             RegisterDefaultPropertyPathesForBuiltInElements();
             RegisterControlInitializing();
@@ -137,7 +137,7 @@ namespace Prometheus.Binding.Core
             }
         }
 
-        public valriRixTriggerMode Mode
+        public jBindingTriggerMode Mode
         {
             get { return _mode; }
             // Handlers depend on the mode, so they are removed under the old mode and attached
@@ -175,15 +175,15 @@ namespace Prometheus.Binding.Core
             {
                 switch (Mode)
                 {
-                    case valriRixTriggerMode.Default:
+                    case jBindingTriggerMode.Default:
                         ProcessInitializationForRegisteredControl(uiElement, false);
                         break;
-                    case valriRixTriggerMode.OnUpdateCall:
+                    case jBindingTriggerMode.OnUpdateCall:
                         break;
-                    case valriRixTriggerMode.OnKeyUpAndLostFocus:
+                    case jBindingTriggerMode.OnKeyUpAndLostFocus:
                         SetupToKeyUpAndLostFocus(false);
                         break;
-                    case valriRixTriggerMode.OnFocusChanged:
+                    case jBindingTriggerMode.OnFocusChanged:
                         SetupToKeyUpAndLostFocus(false, false);
                         break;
                 }
@@ -261,15 +261,15 @@ namespace Prometheus.Binding.Core
             {
                 switch (Mode)
                 {
-                    case valriRixTriggerMode.Default:
+                    case jBindingTriggerMode.Default:
                         ProcessInitializationForRegisteredControl(uiElement);
                         break;
-                    case valriRixTriggerMode.OnUpdateCall:
+                    case jBindingTriggerMode.OnUpdateCall:
                         break;
-                    case valriRixTriggerMode.OnKeyUpAndLostFocus:
+                    case jBindingTriggerMode.OnKeyUpAndLostFocus:
                         SetupToKeyUpAndLostFocus(true);
                         break;
-                    case valriRixTriggerMode.OnFocusChanged:
+                    case jBindingTriggerMode.OnFocusChanged:
                         SetupToKeyUpAndLostFocus(true, false);
                         break;
                 }
@@ -349,7 +349,7 @@ namespace Prometheus.Binding.Core
         ///     - true/false: initialization/clean
         ///     - binging (to access to handlers)</param>
         /// <param name="reReregisterIfExists"></param>
-        public static void RegisterControlForBindingInitialization<TElType>(Action<UIElement, bool, valriRixBase> initializationAction,
+        public static void RegisterControlForBindingInitialization<TElType>(Action<UIElement, bool, jBindingBase> initializationAction,
                                                                                      bool reReregisterIfExists = true)
                                                                                      where TElType : UIElement
         {
