@@ -60,7 +60,7 @@ namespace Prometheus.Binding.Validation
             else
             {
                 // Every type other than Error gets the warning brush.
-                this.BorderBrush = firstError.Type == proValidationType.Error ? ErrorBorderBrush : WarningBorderBrush;
+                this.BorderBrush = firstError.Type == proValidationResultType.Error ? ErrorBorderBrush : WarningBorderBrush;
             }
         }
     }

@@ -54,7 +54,7 @@ namespace Prometheus.Binding.Validation
 			else
 			{
 				// Every type other than Error, not only warnings, gets the orange brush.
-				this.BorderBrush = firstError.Type == ValidationExceptionType.Error ? ErrorBorderBrush : WarningBorderBrush;
+				this.BorderBrush = firstError.Type == proValidationResultType.Error ? ErrorBorderBrush : WarningBorderBrush;
 			}
 		}
 	}
