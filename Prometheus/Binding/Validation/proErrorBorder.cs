@@ -32,7 +32,7 @@ namespace Prometheus.Binding.Validation
         }
         public static readonly new DependencyProperty ToolTipProperty;
         private static readonly Brush ErrorBorderBrush = new SolidColorBrush(Colors.Red);
-        private static readonly Brush WarningBorderBrush = new SolidColorBrush(new Color { R = 255, G = 165, B = 00, A = 255 });
+        private static readonly Brush WarningBorderBrush = new SolidColorBrush(Colors.Orange);
         private static readonly Brush DefaultBorderBrush = new SolidColorBrush(Colors.Transparent);
 
        

@@ -57,7 +57,7 @@ namespace Prometheus.Binding.Validation
         static proValidationBinding()
         {
             ErrorBorderBrush = new SolidColorBrush(Colors.Red);
-            WarningBorderBrush = new SolidColorBrush(new Color {R = 0xff, G = 0xa5, B = 0, A = 0xff});
+            WarningBorderBrush = new SolidColorBrush(Colors.Orange);
             DefaultBorderBrush = new SolidColorBrush(Colors.Transparent);
             RegisterShowErrorActions();
 

@@ -22,7 +22,7 @@ namespace Prometheus.Binding.Validation
         /// These brushes are static, so all borders share the same instances.
         /// </summary>
         private static readonly Brush ErrorBorderBrush = new SolidColorBrush(Colors.Red);
-        private static readonly Brush WarningBorderBrush = new SolidColorBrush(Color.FromArgb(0xFF, 0xFF, 0xA5, 0x00));
+        private static readonly Brush WarningBorderBrush = new SolidColorBrush(Colors.Orange);
         private static readonly Brush DefaultBorderBrush = new SolidColorBrush(Colors.Transparent);
 
         #endregion

@@ -26,7 +26,7 @@ namespace Prometheus.Binding.Validation
 
 		private static readonly Brush
 			ErrorBorderBrush = new SolidColorBrush(Colors.Red),
-			WarningBorderBrush = new SolidColorBrush(new Color{R = 255, G = 165, B = 0, A = 255}),
+			WarningBorderBrush = new SolidColorBrush(Colors.Orange),
 			DefaultBorderBrush = new SolidColorBrush(Colors.Transparent);
 
 		public proErrorBorder()
