@@ -24,8 +24,7 @@ namespace Prometheus.TypeUtility
         /// </summary>
         private static PropertyInfo GetTypeProperty(this Type theType, string propertyName)
         {
-            PropertyInfo method = theType.GetProperty(propertyName);
-            return method;
+            return theType.GetProperty(propertyName);
         }
 
         private static bool SimpleHasProperty(this object obj, string property)
@@ -115,8 +114,7 @@ namespace Prometheus.TypeUtility
             PropertyInfo pInfo = GetTypeProperty(obj.GetType(), property);
             if (pInfo != null)
             {
-                object result = pInfo.GetValue(obj, null);
-                return result;
+                return pInfo.GetValue(obj, null);
             }
             throw new InvalidOperationException(String.Format("Свойство {0} не найдено", property));
         }

@@ -88,8 +88,7 @@ namespace Prometheus.Binding.ReadOnly
             // multiCalc return object[] of all child converted values
             object[] multiCalc = Bindings.Select(b => b.GetValueForTarget()).ToArray();
             // call user impelemented MultiConverter method 
-            object calc = MultiConverter.Convert(multiCalc);
-            return calc;
+            return MultiConverter.Convert(multiCalc);
         }
 
         /// <summary>

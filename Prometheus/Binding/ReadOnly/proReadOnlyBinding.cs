@@ -135,9 +135,7 @@ namespace Prometheus.Binding.ReadOnly
                     throw new SomethingInvalidException();
                 if (uiElement.DataContext.HasProperty(Path))
                 {
-                    var dataValue = uiElement.DataContext.GetProperty(Path);
-                    dataValue = Convert(dataValue);
-                    return dataValue;
+                    return Convert(uiElement.DataContext.GetProperty(Path));
                 }
             }
             return null;

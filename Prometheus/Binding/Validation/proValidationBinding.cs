@@ -60,8 +60,6 @@ namespace Prometheus.Binding.Validation
             WarningBorderBrush = new SolidColorBrush(Colors.Orange);
             DefaultBorderBrush = new SolidColorBrush(Colors.Transparent);
             RegisterShowErrorActions();
-
-            var res = new ResourceDictionary();
         }
 
         public proValidationBinding() : this(string.Empty, string.Empty)
@@ -660,8 +658,7 @@ namespace Prometheus.Binding.Validation
             var form = uiElement.FindAncestor<proValidationForm>();
             if (form != null)
             {
-                proValidationForm validationForm = (proValidationForm) form;
-                validationForm.BindToElementError(this);
+                form.BindToElementError(this);
             }
             base.Bind();
             ProcessErrors();
@@ -675,8 +672,7 @@ namespace Prometheus.Binding.Validation
             var form = uiElement.FindAncestor<proValidationForm>();
             if (form != null)
             {
-                proValidationForm validationForm = (proValidationForm) form;
-                validationForm.UnBindToElementError(this);
+                form.UnBindToElementError(this);
             }
             SetLastErrorNull();
             ProcessErrors();

@@ -76,8 +76,7 @@ namespace Prometheus.Binding.Validation
             var binding = bindings.Where(b => b is proValidationBinding)
                 .FirstOrDefault(b => { var vb = (proValidationBinding)b; return vb.FirstError != null && vb.FirstError.Type == proValidationResultType.Error; });
             if (binding == null) return null;
-            var result = ((proValidationBinding)binding).FirstError.Message;
-            return result;
+            return ((proValidationBinding)binding).FirstError.Message;
         }
 
         #endregion //Public Properties

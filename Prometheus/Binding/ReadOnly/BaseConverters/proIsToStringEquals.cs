@@ -24,8 +24,7 @@ namespace Prometheus.Binding.ReadOnly.BaseConverters
             // string. For example, null against "" is true and null against 5 is false.
             if (value == null || EqualsTo == null) return (string.IsNullOrEmpty(value as string)) == (string.IsNullOrEmpty(EqualsTo as string));
             // Otherwise values are compared as text, so 5 and "5" are equal.
-            var result = value.ToString() == EqualsTo.ToString();
-            return result;
+            return value.ToString() == EqualsTo.ToString();
         }
 
         public override object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -76,7 +76,7 @@ namespace Prometheus.Binding.Validation.Controls
                 baseControl = (proValidationForm)FindName(BaseControlName);
 
             if (BaseControl != null)
-                baseControl = (proValidationForm)BaseControl;
+                baseControl = BaseControl;
 
             if (baseControl == null)
                 baseControl = UIHelper.FindAncestor<proValidationForm>(this);

@@ -21,8 +21,7 @@ namespace Prometheus.TypeUtility
     {
         static PropertyInfo GetTypeProperty(this Type theType, string propertyName)
         {
-            PropertyInfo fieldOrProperty = theType.GetProperty(propertyName);
-            return fieldOrProperty;
+            return theType.GetProperty(propertyName);
         }
 
         static bool SimpleHasProperty(this object obj, string property)
@@ -101,8 +100,7 @@ namespace Prometheus.TypeUtility
             PropertyInfo pi = t.GetTypeProperty(property);
             if (pi != null)
             {
-                object value = pi.GetValue(obj, null);
-                return value;
+                return pi.GetValue(obj, null);
             }
             else throw new InvalidOperationException(string.Format("Свойство {0} не найдено", property));
         }

@@ -37,7 +37,7 @@ namespace Prometheus.UIUtility
 
             // Starts false so that with no logical parent and includeTemplatedParent off the
             // answer is false.
-            bool? result = false;
+            bool result = false;
             if (element.Parent != null)
                 result = IsImplicitParent((FrameworkElement)element.Parent, parent, true, includeTemplatedParent);
             // The visual parent is tried only when the logical chain gave no match.
@@ -47,7 +47,7 @@ namespace Prometheus.UIUtility
                 if (templatedParent != null)
                     result = IsImplicitParent((FrameworkElement)templatedParent, parent, true, true);
             }
-            return (bool)result;
+            return result;
         }
 
 

@@ -104,8 +104,7 @@ namespace Prometheus.Binding.ReadOnly
             // Values are passed to the converter in the same order as BindingWrappers; a child
             // with no data context throws SomethingInvalidException, which FromData catches.
             object[] values = Bindings.Select(b => b.GetValueForTarget()).ToArray();
-            object result = MultiConverter.Convert(values);
-            return result;
+            return MultiConverter.Convert(values);
         }
 
         internal override void Unbind()

@@ -18,10 +18,8 @@ namespace Prometheus.Binding.ReadOnly
             {
                 jBindingCollection collection = (jBindingCollection)bindingBase;
 
-                proReadOnlyBinding binding;
-                foreach (var item in collection.Bindings)
+                foreach (var binding in collection.Bindings)
                 {
-                    binding = item;
                     // This is not supported.
                     if (binding is jBindingCollection)
                         throw new InvalidOperationException("jBindingCollection can not contain another collection of type jBindingBase");
