@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -30,11 +29,6 @@ namespace Prometheus.Binding.Validation
         private static readonly Brush WarningBorderBrush;
 
         private static readonly Brush DefaultBorderBrush;
-
-        /// <summary>
-        ///     Fires when value was taken from element, validated, converted and can be updated to data sources
-        /// </summary>
-        private EventHandler<GenericEventArgs<object>> _toDataProcessed;
 
         /// <summary>
         /// Holds each element's border brush from before its first shown error, so that clearing
@@ -137,37 +131,11 @@ namespace Prometheus.Binding.Validation
         /// <summary>
         ///     Fires when value was taken from element, validated, converted and can be updated to data sources
         /// </summary>
-        public event EventHandler<GenericEventArgs<object>> ToDataProcessed
-        {
-            // Lock-free subscribe. If another thread changed the field between read and
-            // CompareExchange, the loop retries on the newer delegate, so no handler is lost.
-            add
-            {
-                EventHandler<GenericEventArgs<object>> handler = _toDataProcessed;
-                EventHandler<GenericEventArgs<object>> assumed;
-                do
-                {
-                    assumed = handler;
-                    var newHandler = (EventHandler<GenericEventArgs<object>>) Delegate.Combine(assumed, value);
-                    handler = Interlocked.CompareExchange(ref _toDataProcessed, newHandler, assumed);
-                } while (handler != assumed);
-            }
-            remove
-            {
-                EventHandler<GenericEventArgs<object>> handler = _toDataProcessed;
-                EventHandler<GenericEventArgs<object>> assumed;
-                do
-                {
-                    assumed = handler;
-                    var newHandler = (EventHandler<GenericEventArgs<object>>) Delegate.Remove(assumed, value);
-                    handler = Interlocked.CompareExchange(ref _toDataProcessed, newHandler, assumed);
-                } while (handler != assumed);
-            }
-        }
+        public event EventHandler<GenericEventArgs<object>> ToDataProcessed;
 
         protected void InvokeTargetValueChanged(object val)
         {
-            EventHandler<GenericEventArgs<object>> handler = _toDataProcessed;
+            EventHandler<GenericEventArgs<object>> handler = ToDataProcessed;
             if (handler != null) handler(this, new GenericEventArgs<object>(val));
         }
 

@@ -8,35 +8,9 @@ namespace Prometheus.Binding.ReadOnly
 
   public class proDelegateValueBinding : proReadOnlyBinding
   {
-    #region Fields
-
-    private EventHandler<GenericEventArgs<object>> provideValue;
-
-    #endregion Fields
-
     #region Public Events
 
-    public event EventHandler<GenericEventArgs<object>> ProvideValue {
-      add {
-        EventHandler<GenericEventArgs<object>> t1, t2;
-
-        // Retries until no other thread replaced the delegate between the read and the swap, so
-        // concurrent adds are not lost.
-        do {
-          t1 = this.provideValue;
-          t2 = (EventHandler<GenericEventArgs<object>>)Delegate.Combine(t1, value);
-        } while (System.Threading.Interlocked.CompareExchange(ref this.provideValue, t2, t1) != t1);
-      }
-
-      remove {
-        EventHandler<GenericEventArgs<object>> t1, t2;
-
-        do {
-          t1 = this.provideValue;
-          t2 = (EventHandler<GenericEventArgs<object>>)Delegate.Remove(t1, value);
-        } while (System.Threading.Interlocked.CompareExchange(ref this.provideValue, t2, t1) != t1);
-      }
-    }
+    public event EventHandler<GenericEventArgs<object>> ProvideValue;
 
     #endregion Public Events
 
@@ -50,7 +24,7 @@ namespace Prometheus.Binding.ReadOnly
     public object InvokeProvideValue()
     {
       // Copied first so a concurrent remove cannot null the field between the check and the call.
-      var handler = this.provideValue;
+      var handler = this.ProvideValue;
 
       if (handler != null)
       {
