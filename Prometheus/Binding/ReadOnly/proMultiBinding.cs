@@ -92,7 +92,7 @@ namespace Prometheus.Binding.ReadOnly
         }
 
         /// <summary>
-        /// Impelemnetation of jBaseBinding::Unbind
+        /// Impelemnetation of jBindingBase::Unbind
         /// </summary>
         internal override void Unbind()
         {
@@ -108,7 +108,7 @@ namespace Prometheus.Binding.ReadOnly
         }
 
         /// <summary>
-        /// Impelemnetation of jBaseBinding::Bind
+        /// Impelemnetation of jBindingBase::Bind
         /// </summary>
         public override void Bind()
         {

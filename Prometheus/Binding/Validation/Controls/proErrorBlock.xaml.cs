@@ -8,7 +8,7 @@ using Prometheus.TypeUtility;
 namespace Prometheus.Binding.Validation.Controls
 {
     /// <summary>
-    /// Interaction logic for proerrorblock.xaml
+    /// Interaction logic for proErrorBlock.xaml
     /// </summary>
     public partial class proErrorBlock : UserControl
     {

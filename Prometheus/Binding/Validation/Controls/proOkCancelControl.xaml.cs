@@ -7,7 +7,7 @@ using Prometheus.Binding.Validation.Controls;
 namespace Prometheus.Binding.Validation.Controls
 {
     /// <summary>
-    /// Interaction logic for prookcancelcontrol.xaml
+    /// Interaction logic for proOkCancelControl.xaml
     /// </summary>
     public partial class proOkCancelControl : UserControl
     {
@@ -59,9 +59,9 @@ namespace Prometheus.Binding.Validation.Controls
         {
             // Copying the handler first means an unsubscribe between the null check and the call
             // cannot cause a null dereference.
-            var Ok_Clicked = OkClicked;
-            if (Ok_Clicked == null) return;
-            Ok_Clicked(this, e);
+            var okClicked = OkClicked;
+            if (okClicked == null) return;
+            okClicked(this, e);
         }
 
         public event EventHandler CancelClicked;

@@ -65,9 +65,9 @@ namespace Prometheus.TypeUtility
 					}
 					// Throws if the value of the first segment is null, since SimpleHasProperty
 					// calls GetType on it.
-					var obj2 = obj.GetSimpleProperty(name);
-					var propertyOriginal2 = property.Substring(index + 1);
-					return obj2.SimpleHasProperty(propertyOriginal2);
+					var innerObj = obj.GetSimpleProperty(name);
+					var innerString = property.Substring(index + 1);
+					return innerObj.SimpleHasProperty(innerString);
 				}
 
 				return true;
@@ -106,9 +106,9 @@ namespace Prometheus.TypeUtility
 				else
 				{
 					var name = property.Substring(0, index);
-					var obj2 = obj.GetSimpleProperty(name);
-					var propertyOriginal2 = property.Substring(index + 1);
-					obj2.SetProperty(propertyOriginal2, value);
+					var innerObj = obj.GetSimpleProperty(name);
+					var innerString = property.Substring(index + 1);
+					innerObj.SetProperty(innerString, value);
 				}
 			}
 		}
@@ -159,9 +159,9 @@ namespace Prometheus.TypeUtility
 				}
 
 				var name = property.Substring(0, index);
-				var obj2 = obj.GetSimpleProperty(name);
-				var propertyOriginal2 = property.Substring(index + 1);
-				return obj2.GetProperty(propertyOriginal2);
+				var innerObj = obj.GetSimpleProperty(name);
+				var innerString = property.Substring(index + 1);
+				return innerObj.GetProperty(innerString);
 			}
 
 			return obj;

@@ -11,15 +11,15 @@ namespace Prometheus.Binding.ReadOnly
 	public sealed class jBindingWrapper
 	{
 
-		private jBindingBase bk;
+		private jBindingBase binding;
 		/// <summary>
 		/// ContentProperty lets XAML give the binding as element content instead of a Binding
 		/// attribute.
 		/// </summary>
 		public jBindingBase Binding
 		{
-			get { return bk; }
-			set { bk = value; }
+			get { return binding; }
+			set { binding = value; }
 		}
 
 	}

@@ -45,9 +45,9 @@ namespace Prometheus.Binding.ReadOnly.BaseConverters
             // The inner converter's ThisType tells what type this converter must produce on the
             // way back; for example an inner converter with ThisType double gets a double from
             // this step.
-            proChainConverter proReadOnlyConverter = Converter as proChainConverter;
-            if (proReadOnlyConverter != null)
-                type = proReadOnlyConverter.ThisType;
+            proChainConverter chainConverter = Converter as proChainConverter;
+            if (chainConverter != null)
+                type = chainConverter.ThisType;
 
             object result = ConvertBack(value, type ?? targetType, parameter, null); // No support for locale defined cultures like 13,1% so far.
             // The chained converter runs last and receives the original target type and language.

@@ -19,7 +19,7 @@ namespace Prometheus.Binding.Validation.Controls
         }
 
         /// <summary>
-        /// Так же как BaseControl в proErrorControl
+        /// Так же как BaseControl в proErrorBlock
         /// </summary>
         public proForm BaseControl
         {

@@ -22,11 +22,11 @@ proErrorBlock : UserControl
 		private string _baseControlName;
 		private bool _isLoaded;
 
-		private string bl;
+		private string bindingGroupName;
 		public string BindingGroupName
 		{
-			get { return bl; }
-			set { bl = value; }
+			get { return bindingGroupName; }
+			set { bindingGroupName = value; }
 		}
 		
 		public string BaseControlName
