@@ -1,5 +1,3 @@
-#define DEBUG
-#define TRACE
 using Prometheus.Binding.ReadOnly;
 
 namespace Prometheus.Binding.Validation.Rules
